@@ -1,0 +1,75 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+[Serializable]
+public class DoubleList : MonoBehaviour
+{
+    [Serializable]
+    public class IntList : Inheritance_List<int>
+    {
+    }
+
+    [Serializable]
+    public class BoolList : Inheritance_List<bool>
+    {
+    }
+
+    [Serializable]
+    public class FloatList : Inheritance_List<float>
+    {
+    }
+
+    [Serializable]
+    public class StringList : Inheritance_List<string>
+    {
+    }
+
+    [Serializable]
+    public class Inheritance_List<T> : ICollection<T>
+    {
+        public List<T> inner = new List<T>(); //자유롭게 쓸 수 있도록 public
+
+        #region ICollection implementation
+        public T this[int key] { get => inner[key]; set => inner[key] = value; }
+        public int Count => ((ICollection<T>)inner).Count;
+        public bool IsReadOnly => ((ICollection<T>)inner).IsReadOnly;
+
+        public void Add(T item)
+        {
+            ((ICollection<T>)inner).Add(item);
+        }
+
+        public void Clear()
+        {
+            ((ICollection<T>)inner).Clear();
+        }
+
+        public bool Contains(T item)
+        {
+            return ((ICollection<T>)inner).Contains(item);
+        }
+
+        public void CopyTo(T[] array, int arrayIndex)
+        {
+            ((ICollection<T>)inner).CopyTo(array, arrayIndex);
+        }
+
+        public IEnumerator<T> GetEnumerator()
+        {
+            return ((ICollection<T>)inner).GetEnumerator();
+        }
+
+        public bool Remove(T item)
+        {
+            return ((ICollection<T>)inner).Remove(item);
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return ((ICollection<T>)inner).GetEnumerator();
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,457 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class GFunction : MonoBehaviour
+{
+    public GachaUI     gUI;
+    public GSpine      gSpine;
+    public GAnimation  gAnimation;
+
+    [HideInInspector]
+    public bool clickable = false;
+
+    private Dictionary<int, DinoData.Dino> copyData;
+
+    private List<List<int>> gachaList;
+    private List<List<int>> itemList;
+    private List<List<int>> dinoList;
+    private List<List<int>> skinList;
+
+    public void SetGachaRun( bool _set )
+    {
+        UIObejctDeepManager.SetFunctionEtc( ! _set );
+        gUI.SetButtons( ! _set );
+    }
+
+    private T Clone<T>( T source )
+    {
+        string str = JsonUtility.ToJson(source);
+        return JsonUtility.FromJson<T>(str);
+    }
+
+    public List<int> GetGachaItem()
+    {
+        copyData = Clone( Singleton<GameData>.singleton.DinoData ).data;
+
+        int         select1       = GameMath.GetRandomInt( GameConst.ITEM_DINO_SKIN_PERCENT );
+        int         select2       = GameMath.GetRandomInt( GameConst.DINO_SKIN_PERCENT      );
+        int         select3       = GameMath.GetRandomInt( GameConst.ITEM_DONO_PERCENT      );
+        int         select4       = GameMath.GetRandomInt( GameConst.ITEM_SKIN_PERCENT      );
+
+        List<int>   item          = GetRandomItem();
+        List<int>   dino          = GetRandomDino();
+        List<int>   skin          = GetRandomSkin();
+
+        switch ( select1 )
+        {
+            case 0:
+
+                if ( item != null )                return item;
+
+                switch ( select2 )
+                {
+                    case 0:
+
+                        if ( dino != null )        return dino;
+                        else                       return skin;
+
+                    case 1:
+
+                        if ( skin != null )        return skin;
+                        else                       return dino;
+                }
+            break;
+
+            case 1:
+
+                if ( dino != null )                return dino;
+
+                switch ( select4 )
+                {
+                    case 0:
+
+                        if ( item != null )        return item;
+                        else                       return skin;
+
+                    case 1:
+
+                        if ( skin != null )        return skin;
+                        else                       return item;
+                }
+            break;
+
+            case 2:
+
+                if ( skin != null )                return skin;
+
+                switch ( select3 )
+                {
+                    case 0:
+
+                        if ( item != null )        return item;
+                        else                       return dino;
+
+                    case 1:
+
+                        if ( dino != null )        return dino;
+                        else                       return item;
+                }
+            break;
+        }
+
+        return null;
+    }
+
+    private List<int> GetRandomDino()
+    {
+        List<List<int>>    dinoList    = GetDinoList();
+
+        if ( dinoList.Count == 0 )                 return null;
+        else                                       return dinoList[ Random.Range(0, dinoList.Count) ];
+    }
+
+    private List<int> GetRandomSkin()
+    {
+        List<List<int>>    skinList    = GetSkinList();
+
+        if ( skinList.Count == 0 )                 return null;
+        else                                       return skinList[ Random.Range(0, skinList.Count) ];
+    }
+
+    private List<int> GetRandomItem()
+    {
+        List<List<int>>    itemList    = GetItemList();
+
+        if ( itemList.Count == 0 )                 return null;
+        else                                       return itemList[ Random.Range(0, itemList.Count) ];
+    }
+
+    public List<List<int>> GetGachaItemList()
+    {
+        copyData     = Clone( Singleton<GameData>.singleton.DinoData ).data;
+
+        gachaList    = new List<List<int>>();
+        itemList     = GetItemList();
+        dinoList     = GetDinoList();
+        skinList     = GetSkinList();
+
+        for ( int i = 0; i < 11; i++ )
+        {
+            int       select1    = GameMath.GetRandomInt( GameConst.ITEM_DINO_SKIN_PERCENT );
+            int       select2    = GameMath.GetRandomInt( GameConst.DINO_SKIN_PERCENT      );
+            int       select3    = GameMath.GetRandomInt( GameConst.ITEM_DONO_PERCENT      );
+            int       select4    = GameMath.GetRandomInt( GameConst.ITEM_SKIN_PERCENT      );
+
+            switch ( select1 )
+            {
+                case 0:
+                    
+                    if ( AddItem() ) continue;
+
+                    switch ( select2 )
+                    {
+                        case 0:
+
+                            if ( AddDino() ) continue;
+                            else AddSkin();
+                        break;
+
+                        case 1:
+
+                            if ( AddSkin() ) continue;
+                            else AddDino();
+                        break;
+                    }
+                break;
+
+                case 1:
+
+                    if ( AddDino() ) continue;
+
+                    switch ( select4 )
+                    {
+                        case 0:
+
+                            if ( AddItem() ) continue;
+                            else AddSkin();
+                        break;
+
+                        case 1:
+
+                            if ( AddSkin() ) continue;
+                            else AddItem();
+                        break;
+                    }
+                break;
+                
+                case 2:
+
+                    if ( AddSkin() ) continue;
+
+                    switch ( select3 )
+                    {
+                        case 0:
+
+                            if ( AddItem() ) continue;
+                            else AddDino();
+                        break;
+
+                        case 1:
+
+                            if ( AddDino() ) continue;
+                            else AddItem();
+                        break;
+                    }
+                break;
+            }
+        }
+        return gachaList;
+    }
+
+    private bool AddItem()
+    {
+        if ( itemList.Count != 0)
+        {
+            int num       = Random.Range(0, itemList.Count);
+            gachaList.Add( itemList[ num ] );
+            itemList.RemoveAt( num );
+            return true;
+        }
+        return false;
+    }
+
+    private bool AddDino()
+    {
+        if ( dinoList.Count != 0)
+        {
+            int num       = Random.Range(0, dinoList.Count);
+            int dinoNum   = dinoList[ num ][1];
+
+            gachaList.Add( dinoList[ num ] );
+            copyData[ dinoNum ].unlock.dino = true;
+            itemList = GetItemList();
+            skinList = GetSkinList();
+
+            dinoList.RemoveAt( num );
+            return true;
+        }
+        return false;
+    }
+
+    private bool AddSkin()
+    {
+        if ( skinList.Count != 0)
+        {
+            int num     = Random.Range( 0, skinList.Count );
+            int dinoNum = skinList[ num ][1];
+            int skinNum = skinList[ num ][2];
+
+            gachaList.Add( skinList[ num ] );
+            copyData[ dinoNum ].unlock.skin[ skinNum ] = true;
+            itemList = GetItemList();
+            dinoList = GetDinoList();
+
+            skinList.RemoveAt( num );
+            return true;
+        }
+        return false;
+        
+    }
+
+    public string GetDinoInfoString( List<int> _selectItem )
+    {
+        int select  = _selectItem[0];
+        int dino    = _selectItem[1];
+        int skin    = _selectItem[2];
+        int motion  = _selectItem[3];
+
+        string dinoName   = DinoDataFunction.GetDinoName(dino);
+        string skinName   = DinoDataFunction.GetSkinName(dino, skin);
+
+        string returnValue = dinoName;
+        switch ( select )
+        {
+            case 0:
+
+            break;
+
+            case 1:
+                returnValue +=  "\n" + Xml.GetXmlString(Xml.UIElement.Story);
+            break;
+
+            case 2:
+                if ( skin != 0 )
+                    returnValue +=  "\n" + skinName + " " + Xml.GetXmlString(Xml.DinoUIElement.Skin);
+                else
+                    returnValue +=  "\n" + skinName;
+            break;
+
+            case 3:
+            case 4:
+            case 5:
+                returnValue +=  "\n" + skinName + "\n" + GetMotionName( motion );
+            break;
+        }
+
+        return returnValue;
+    }
+    
+    public string GetMotionName(int _Motion)
+    {
+        string MotionName = string.Empty;
+
+        int MotionNumber = _Motion;
+        if (_Motion < 3)
+        {
+            MotionName = Xml.GetXmlString(Xml.DinoUIElement.Attack);
+            MotionNumber++;
+        }
+        else if (_Motion < 5)
+        {
+            MotionName = Xml.GetXmlString(Xml.DinoUIElement.Smash);
+            MotionNumber = _Motion-2;
+        }
+        else if (_Motion < 7)
+        {
+            MotionName = Xml.GetXmlString(Xml.DinoUIElement.Defence);
+            MotionNumber = _Motion-4;
+        }
+        MotionName += " " + Xml.GetXmlString(Xml.UIElement.Motion)+MotionNumber;
+        return MotionName;
+    }
+
+    private List<List<int>> GetItemList()
+    {
+        List<List<int>> itemList = new List<List<int>>();
+
+        foreach( KeyValuePair<int, DinoSetting.Dino> pair in Gacha.setting )
+        {
+            int          num         = pair.Key;
+            bool         isMax       = copyData[ num ].stat.level >= 100;
+            DinoData.Unlock  data = copyData[ num ].unlock;
+
+            if ( ! data.dino  )                  continue;
+
+            if ( !data.story)
+            {
+                itemList.Add( new List<int>() { 1, num, -1, -1 } );
+                copyData[ num ].unlock.story = true;
+            }
+
+            for ( int i = 0; i < pair.Value.motion.skin.Count; i++ )
+            {
+                if ( ! copyData[ num ].unlock.skin[i] || ! pair.Value.motion.skin[i] ) continue;
+
+                //공격
+                for ( int j = 0; j < pair.Value.motion.attack[i].Count; j++ )
+                {
+                    if ( ! pair.Value.motion.attack[i][j] )  continue;
+
+                    if ( copyData[ num ].unlock.motion[i][j] )
+                    {
+                        if ( isMax )                     continue;
+
+                        itemList.Add( new List<int>() { 3, num, i, j } );
+                        copyData[ pair.Key ].stat.ExpUp(1);
+                    }
+                    else
+                    {
+                        itemList.Add( new List<int>() { 3, num, i, j } );
+                        copyData[ num ].unlock.motion[i][j] = true;
+                    }
+                }
+                //훈련
+                for ( int j = 0; j < pair.Value.motion.smash[i].Count; j++ )
+                {
+                    if ( ! pair.Value.motion.smash[i][j] )  continue;
+
+                    if ( copyData[ num ].unlock.motion[i][j+3] )
+                    {
+                        if ( isMax )                     continue;
+
+                        itemList.Add( new List<int>() { 4, num, i, j+3 } );
+                        copyData[ pair.Key ].stat.ExpUp(1);
+                    }
+                    else
+                    {
+                        itemList.Add( new List<int>() { 4, num, i, j+3 } );
+                        copyData[ num ].unlock.motion[i][j+3] = true;
+                    }
+                }
+                //방어
+                for ( int j = 0; j < pair.Value.motion.defence[i].Count; j++ )
+                {
+                    if ( ! pair.Value.motion.defence[i][j] )  continue;
+
+                    if ( copyData[ num ].unlock.motion[i][j+5] )
+                    {
+                        if ( isMax )                     continue;
+
+                        itemList.Add( new List<int>() { 5, num, i, j+5 } );
+                        copyData[ pair.Key ].stat.ExpUp(1);
+                    }
+                    else
+                    {
+                        itemList.Add( new List<int>() { 5, num, i, j+5 } );
+                        copyData[ num ].unlock.motion[i][j+5] = true;
+                    }
+                }
+            }
+        }
+        return itemList;
+    }
+
+    private List<List<int>> GetDinoList()
+    {
+        List<List<int>> dinoList = new List<List<int>>();
+
+        foreach( KeyValuePair<int, DinoSetting.Dino> pair in Gacha.setting )
+        {
+            bool isMax = copyData[ pair.Key ].stat.level >= 100;
+
+            if ( copyData[ pair.Key ].unlock.dino )
+            {
+                if ( isMax )            continue;
+
+                copyData[ pair.Key ].stat.ExpUp(10);
+                dinoList.Add( new List<int>() { 0, pair.Key, 0, -1} );
+            }
+            else
+            {
+                dinoList.Add( new List<int>() { 0, pair.Key, 0, -1} );
+            }
+        }
+        return dinoList;
+    }
+
+    private List<List<int>> GetSkinList()
+    {
+        List<List<int>> skinList = new List<List<int>>();
+
+        foreach( KeyValuePair<int, DinoSetting.Dino> pair in Gacha.setting )
+        {
+            if ( ! copyData[ pair.Key ].unlock.dino )  continue;
+
+            List<bool> skins = pair.Value.motion.skin;
+            bool isMax = copyData[ pair.Key ].stat.level >= 100;
+            for ( int i = 0; i < skins.Count; i++ )
+            {
+                if ( ! skins[i] )                      continue;
+
+                if ( copyData[ pair.Key ].unlock.skin[i] )
+                {
+                    if ( isMax )                       continue;
+
+                    copyData[ pair.Key ].stat.ExpUp(3);
+                    skinList.Add( new List<int>() { 2, pair.Key, i, -1} );
+                }
+                else
+                {
+                    skinList.Add( new List<int>() { 2, pair.Key, i, -1} );
+                }
+            }
+        }
+        return skinList;
+    }
+
+}
