@@ -1,5 +1,5 @@
-using DinoData;
-using DinoSetting;
+using static DinoData;
+using static DinoSetting;
 using System.Collections.Generic;
 using UnityEngine;
 

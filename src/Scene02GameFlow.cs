@@ -104,7 +104,7 @@ public class Scene02GameFlow : MonoBehaviour
 
         switch (roundResult)
         {
-            case GameEnum.RoundResult.Won:
+            case GameEnum.RoundResult.Win:
                 Singleton<SoundManager>.singleton.SEPlay(audioClipWin);
                 sceneUI.PlayWinIconAnimation(winPlayer);
                 sceneUI.PlayLoseIconAnimation(losePlayer);

@@ -1,0 +1,39 @@
+/*
+ * A Dictionary that JsonUtility can save: before serializing, its pairs are copied into a key list
+ * and a value list; after deserializing, the dictionary is rebuilt from those lists.
+ */
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+[Serializable]
+public class DictionarySerialization<TKey, TValue> : Dictionary<TKey, TValue>, ISerializationCallbackReceiver
+{
+    [SerializeField]
+    private List<TKey> keys = new List<TKey>();
+
+    [SerializeField]
+    private List<TValue> values = new List<TValue>();
+
+    public void OnBeforeSerialize()
+    {
+        keys.Clear();
+        values.Clear();
+
+        foreach (KeyValuePair<TKey, TValue> pair in this)
+        {
+            keys.Add(pair.Key);
+            values.Add(pair.Value);
+        }
+    }
+
+    public void OnAfterDeserialize()
+    {
+        Clear();
+
+        for (int i = 0; i < Math.Min(keys.Count, values.Count); i++)
+        {
+            this[keys[i]] = values[i];
+        }
+    }
+}
