@@ -1,5 +1,5 @@
-// Stand-in for Unity's WWW: a real HTTP GET through HttpClient (which honours http_proxy), run on a
-// Task; coroutines poll it (keepWaiting = !isDone).
+// Stand-in for Unity's WWW: a real HTTP GET through HttpClient (which honours http_proxy). The host's
+// frames run faster than real time, so the request is finished before the constructor returns.
 using System;
 using System.Net.Http;
 using System.Text;
@@ -35,6 +35,7 @@ namespace UnityEngine
                     err = e is TaskCanceledException ? "Request timeout" : e.GetBaseException().Message;
                 }
             });
+            task.Wait();
         }
 
         public bool isDone => task.IsCompleted;
