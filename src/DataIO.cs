@@ -69,6 +69,7 @@ public sealed class DataIO
         catch
         {
             data = new T();
+            saveFile.SetLength(0);
             FileSave(saveFile, JsonUtility.ToJson(data, true));
         }
         finally
