@@ -56,6 +56,7 @@ static class Wiring
         "BriveNexBanner.bannerContainer", "DinoBattleSelect.opponentSelectViewer", "Surrender.surrenderObject",
         "GameCheat.cheatObejct", "Option.gameInfoObejct", "Option.alertObejct", "Option.clickBlockObject",
         "GameServiceUI.clickBlockObject", "MBuyQuestion.alert",
+        "GachaUI.overlapAlertObject", "GachaUI.expUpObject", "GachaUI.gachaInfoObject", "GachaUI.newDinoText",
     };
 
     /// <summary>Placeholders made inside another field's object (a text inside the panel the code shows).</summary>
@@ -100,7 +101,7 @@ static class Wiring
             parent = ((GameObject)Fill(owner, f.DeclaringType.GetField(container), roots, depth)).transform;
         value = Make(f.FieldType, f.Name, key, parent, roots, depth);
         if (value != null) f.SetValue(owner, value);
-        if (value is GameObject go && StartHidden.Contains(key)) go.SetActive(false);
+        if (StartHidden.Contains(key)) ((value as Component)?.gameObject ?? value as GameObject)?.SetActive(false);
         return value;
     }
 

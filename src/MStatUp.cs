@@ -307,6 +307,8 @@ public class MStatUp : MonoBehaviour
                     data[dinoNum].stat.vitalityLevel = 1;
                     UpdateStatUI();
                     UpdateFunctionUI();
+                    mInfoStat.UpdateStat(dinoNum);
+                    management.UpdateInfo(dinoNum);
                 }
 
                 else
