@@ -13,7 +13,8 @@ public class GameData : Singleton<GameData>
     public DinoData DinoData
     {
         get { return dinoData; }
-        set { dinoData = value; }
+        // A loaded DinoData goes into the dictionary already in use: the screens keep DinoData.data from Awake.
+        set { if (dinoData == null || value == null || value == dinoData) dinoData = value; else { dinoData.data.Clear(); foreach (var pair in value.data) dinoData.data.Add(pair.Key, pair.Value); } }
     }
 
     public SystemData SystemData
