@@ -80,6 +80,19 @@ public class ShopServiceCheatTests
             "dinoCoinText: 100", "expText: Total Level (53/60)", "alertText: Logged in.");
     }
 
+    [Theory]
+    [InlineData(false, "sign: Log Out", "dinoCoinText: 100")]   // still signed in: the next run signs in silently
+    [InlineData(true, "sign: Log In", "dinoCoinText: 0")]       // logged out: not signed in, the cloud save kept
+    public void TheNextRunSignsInSilentlyUnlessThePlayerLoggedOut(bool logout, string sign, string coins)
+    {
+        var first = Run(new[] { "click GameServiceUI._SingAndLoad", "wait 3", "click GameCheat._Cheat_DinoCoin" }
+            .Concat(logout ? new[] { "click GameServiceUI._SingAndLoad", "click AlertWindow.yesButton", "wait 3" } : new string[0]).ToArray());
+        var next = HostRun.Start(new[] { "wait 7", "show", "click GameServiceUI._SingAndLoad", "click AlertWindow.noButton", "show", "quit" }, first.DataPath);
+        Assert.Contains(sign, next.Lines);
+        Assert.Contains(coins, next.Lines);
+        Assert.Equal("dinoCoinText: 100", next.Lines.Last(l => l.StartsWith("dinoCoinText")));
+    }
+
     [Fact]
     public void OptionsCloudSaveSavesWhenSignedIn()
     {

@@ -1,5 +1,6 @@
 // Stand-in for Google Play Games plugin (GooglePlayGames, .BasicApi): signs a local player in at once
-// (callbacks run synchronously); Activate makes UnityEngine.Social use it.
+// (callbacks run synchronously); as Google sign-in, a silent sign-in fails once the player signed out, in
+// later runs too, until they sign in themselves. Activate makes UnityEngine.Social use it.
 using System;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -58,13 +59,17 @@ namespace GooglePlayGames
         public ILocalUser localUser => user;
         public ISavedGameClient SavedGame => savedGame;
 
+        static string SignedOutFile => System.IO.Path.Combine(Application.persistentDataPath, "playgames_signedout");
+
         public void Authenticate(Action<bool> callback, bool silent)
         {
+            if (silent && System.IO.File.Exists(SignedOutFile)) { callback?.Invoke(false); return; }
+            System.IO.File.Delete(SignedOutFile);
             user.authenticated = true;
             callback?.Invoke(true);
         }
 
-        public void SignOut() { user.authenticated = false; }
+        public void SignOut() { user.authenticated = false; System.IO.File.WriteAllText(SignedOutFile, ""); }
 
         public void ReportProgress(string achievementID, double progress, Action<bool> callback) { callback?.Invoke(user.authenticated); }
         public void ReportScore(long score, string board, Action<bool> callback) { callback?.Invoke(user.authenticated); }
