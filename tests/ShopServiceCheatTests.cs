@@ -58,7 +58,6 @@ public class ShopServiceCheatTests
     {
         var run = Run("click GameCheat._Cheat_RewardTime", "open Shop", "click Shop._ShowVideoRewardButton", "show",
             "wait 2", "click Shop._ShowVideoRewardButton", "show");
-        Assert.Contains("ad: rewarded video", run.Lines);
         Assert.Contains("alertText: You received 5 Dino Coins!", run.Lines);
         Assert.Single(run.Lines, l => l == "ad: rewarded video");
         Assert.Contains("sound: cancelAudioClip", run.Lines);
