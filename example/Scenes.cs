@@ -74,6 +74,12 @@ static class Scenes
         flow.hitPrefab = Assets.Hit;
         flow.healPrefab = Assets.Heal;
         s.Wire();
+        // The result window's animation moves the same objects the window's UI fills.
+        var result = s.Get<GameResultAnimation>();
+        var resultUI = s.Get<GameResultUI>();
+        result.resultTextTrnas = resultUI.gameResultText.transform;
+        result.expSlider = resultUI.expSlider;
+        result.expText = resultUI.expText;
     }
 
     /// <summary>Creates the scene's "Canvas" and its root objects; Wire then fills their fields.</summary>

@@ -33,6 +33,7 @@ public class Surrender : MonoBehaviour
     void SurrenderButtonClick()
     {
         UIObejctDeepManager.SetFunctionEtc(false);
+        SetLanguage();
 
         surrenderObject.SetActive(true);
         Time.timeScale = 0;
