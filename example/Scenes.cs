@@ -61,7 +61,8 @@ static class Scenes
             .Add("Scene02Game", typeof(Scene02GameData), typeof(Scene02GameUI), typeof(Scene02GameAction), typeof(Scene02GameFlow))
             .Add("playerInfo", typeof(InfoContainer))
             .Add("enemyInfo", typeof(InfoContainer))
-            .Add("ActionInfoUser", typeof(ActionInfoUser))
+            // The action panel opens as each round begins and closes while the round plays (its tween).
+            .Hidden("ActionInfoUser", typeof(ActionInfoUser))
             .Add("ActionInfoEnemy", typeof(ActionInfoEnemy))
             .Add("GameIcon", typeof(GameIcon))
             .Add("GameGuide", typeof(GameGuide))
@@ -80,6 +81,7 @@ static class Scenes
         result.resultTextTrnas = resultUI.gameResultText.transform;
         result.expSlider = resultUI.expSlider;
         result.expText = resultUI.expText;
+        s.Get<ActionInfoUser>().tween.rectTransform = (RectTransform)s.Get<ActionInfoUser>().transform;
     }
 
     /// <summary>Creates the scene's "Canvas" and its root objects; Wire then fills their fields.</summary>

@@ -37,10 +37,12 @@ public class BattleHostTests
     {
         var run = Run(new[] { "click GameCheat._Cheat_AIActionView" },
             "show", "click ActionInfoUser._ActionButton",
-            "click ActionInfoUser._AttackButton", "click ActionInfoUser._ActionButton", "wait 6", "show",
-            "click ActionInfoUser._AttackButton", "click ActionInfoUser._ActionButton", "wait 6");
+            "click ActionInfoUser._AttackButton", "click ActionInfoUser._ActionButton", "click ActionInfoUser._ActionButton",
+            "wait 6", "show", "click ActionInfoUser._AttackButton", "click ActionInfoUser._ActionButton", "wait 6");
 
-        NoHostProblem(run);
+        // While a round plays the action panel is closed: no second turn.
+        Assert.Equal(new[] { "host: click ActionInfoUser._ActionButton: no active ActionInfoUser" },
+            run.Lines.Where(l => l.StartsWith("host: ")));
         Assert.Contains("sound: cancelAudioClip", run.Lines);
         var rounds = run.Lines.Where(l => l.StartsWith("cheatText") || l.StartsWith("sound: audioClip") && l != "sound: audioClipStart");
         // Enemy defends against attack (lost), then smashes into attack (won).
