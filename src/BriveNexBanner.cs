@@ -172,10 +172,11 @@ public class BriveNexBanner : MonoBehaviour
             XmlNodeList xmlNodeList = xmlData.ChildNodes;
 
             List<float> odds = new List<float>();
+            List<XmlNode> infos = new List<XmlNode>();
 
             foreach (XmlNode xmlNode in xmlNodeList)
             {
-                XmlNode node = xmlNode.SelectSingleNode("//info");
+                XmlNode node = xmlNode.SelectSingleNode("info");
 
                 int type = Convert.ToInt32(node.Attributes.GetNamedItem("type").Value);
                 bool boolType = Convert.ToBoolean(type);
@@ -185,6 +186,7 @@ public class BriveNexBanner : MonoBehaviour
                 {
                     continue;
                 }
+                infos.Add(node);
 
                 if (boolType == true)
                 {
@@ -202,8 +204,8 @@ public class BriveNexBanner : MonoBehaviour
 
             if (index != -1)
             {
-                imageString = xmlNodeList[index].SelectSingleNode("//info").Attributes.GetNamedItem("img").Value;
-                appIDString = xmlNodeList[index].SelectSingleNode("//info").Attributes.GetNamedItem("appID").Value;
+                imageString = infos[index].Attributes.GetNamedItem("img").Value;
+                appIDString = infos[index].Attributes.GetNamedItem("appID").Value;
             }
             else
             {
