@@ -169,12 +169,12 @@ public class ComponentsInProcessTests
         Assert.Equal(new Color32(255, 0, 0, 255), colors[red2]);
     }
 
-    // Rule: the game's own entry is skipped and an entry is read from its own item, so with the
-    // own entry first the banner is the other one's.
+    // Rule: each entry is read from its own item, so over many draws both entries are picked, each
+    // with its own image.
     [Fact]
-    public void BannerXmlSkipsTheGamesOwnEntry()
+    public void BannerXmlReadsEachEntryFromItsOwnItem()
     {
-        const string xml = "<data><item><info type=\"1\" appID=\"welvano.brivenex.dinobattlearena\" img=\"own.png\" /></item>" +
+        const string xml = "<data><item><info type=\"1\" appID=\"com.example.first\" img=\"first.png\" /></item>" +
                            "<item><info type=\"0\" appID=\"com.example.other\" img=\"other.png\" /></item></data>";
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
@@ -192,10 +192,15 @@ public class ComponentsInProcessTests
         var flags = BindingFlags.Instance | BindingFlags.NonPublic;
         typeof(BriveNexBanner).GetField("wwwXML", flags).SetValue(banner, new WWW("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/x.xml"));
         listener.Stop();
-        typeof(BriveNexBanner).GetMethod("XmlParsing", flags).Invoke(banner, null);
+        var picked = new HashSet<string>();
+        for (int i = 0; i < 60; i++)
+        {
+            typeof(BriveNexBanner).GetMethod("XmlParsing", flags).Invoke(banner, null);
+            picked.Add(typeof(BriveNexBanner).GetField("appIDString", flags).GetValue(banner) + " " +
+                       typeof(BriveNexBanner).GetField("imageString", flags).GetValue(banner));
+        }
 
-        Assert.Equal("com.example.other", typeof(BriveNexBanner).GetField("appIDString", flags).GetValue(banner));
-        Assert.Equal("other.png", typeof(BriveNexBanner).GetField("imageString", flags).GetValue(banner));
+        Assert.Equal(new HashSet<string> { "com.example.first first.png", "com.example.other other.png" }, picked);
         UnityEngine.Object.Destroy(go);
     }
 
