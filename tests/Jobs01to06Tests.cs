@@ -104,6 +104,21 @@ public class Jobs01to06RuleTests
     }
 #pragma warning restore SYSLIB0011
 
+    // Language.xml: every value of every Xml.*Element enum has a text in English and in Korean.
+    [Theory]
+    [InlineData(SystemLanguage.English)]
+    [InlineData(SystemLanguage.Korean)]
+    public void EveryTextKeyHasATextInBothLanguages(SystemLanguage language)
+    {
+        FreshFolder();
+        LanguageUtil.Language = language;
+        var getText = typeof(Xml).GetMethods().Single(m => m.Name == "GetXmlString" && m.IsGenericMethod);
+        var missing = typeof(Xml).GetNestedTypes().Where(t => t.IsEnum && t.Name.EndsWith("Element"))
+            .SelectMany(t => Enum.GetValues(t).Cast<object>())
+            .Where(v => v.ToString() != "None" && string.IsNullOrEmpty((string)getText.MakeGenericMethod(v.GetType()).Invoke(null, new[] { v })));
+        Assert.Empty(missing);
+    }
+
     [Theory]
     [InlineData(null)]                                   // none yet: OpenOrCreate makes it empty
     [InlineData("{\"DinoCoin\": 500} written as plain JSON, not DataIO's format")]
