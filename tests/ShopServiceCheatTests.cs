@@ -151,6 +151,18 @@ public class ShopServiceRuleTests
 
     static SystemData Sys => Singleton<GameData>.singleton.SystemData;
 
+    // Level-up: EXP carries over through several levels (each needs level * 3) and stops at level 100.
+    [Theory]
+    [InlineData(1, 10, 3, 1)]
+    [InlineData(99, 1000, 100, 0)]
+    public void ExpLevelsUpThroughSeveralLevelsUpTo100(int level, int exp, int newLevel, int leftExp)
+    {
+        var stat = new DinoData.Stat();
+        stat.SetLevel(level);
+        stat.ExpUp(exp);
+        Assert.Equal((newLevel, leftExp), (stat.level, stat.exp));
+    }
+
     [Theory]
     [InlineData(599, false)]
     [InlineData(600, true)]
