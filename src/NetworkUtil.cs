@@ -1,5 +1,5 @@
 /*
- * Checks for an internet connection with a GET of a well-known page. The check waits until the
+ * Checks for an internet connection with a GET of the promo server's address. The check waits until the
  * request is done or the timeout has passed (in real time, so it also runs while the game is
  * paused with timeScale 0), then reports whether the page came back without an error.
  */
@@ -9,7 +9,7 @@ using UnityEngine;
 
 public static class NetworkUtil
 {
-    private const string CHECK_URL = "http://www.google.com";
+    private const string CHECK_URL = "http://promo-banner.example/";
 
     public static IEnumerator CheckInternetConnection(Action<bool> _result, int _timeoutSeconds)
     {

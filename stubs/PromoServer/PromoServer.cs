@@ -1,7 +1,7 @@
 // Small working replacement of the promo-banner server BriveNexBanner reads (http://promo-banner.example/):
 // a local HTTP server on 127.0.0.1 meant as the http_proxy target. It answers GET .../php/newDino/storeUrl.xml and
 // storeUrl_en.xml with one banner entry (data/item/info), .../php/newDino/img/<file>.png with a small PNG, and any
-// other GET with 200 "ok" (it plays "the internet" for proxied requests). Start: PromoServer.StartFromEnvironment()
+// other GET with 200 "ok" (the server root answers NetworkUtil's connection check). Start: PromoServer.StartFromEnvironment()
 // (env PROMO_SERVER_PORT) or new PromoServer().Start(port); then set http_proxy=http://127.0.0.1:<port>.
 using System;
 using System.IO;
