@@ -157,8 +157,7 @@ static class Program
         return type != null && typeof(Component).IsAssignableFrom(type) ? type : null;
     }
 
-    static Component Active(Type type) =>
-        Engine.FindAll(type, false).FirstOrDefault(c => c.gameObject.activeInHierarchy);
+    static Component Active(Type type) => Engine.FindAll(type, false).FirstOrDefault();
 
     static bool Parse(string text, Type type, out object value)
     {

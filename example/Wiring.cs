@@ -112,22 +112,17 @@ static class Wiring
     static object Make(Type type, string name, string key, Transform parent, IList<Component> roots, int depth)
     {
         if (type == typeof(string)) return "";
-        if (type.IsArray)
+        if (type.IsArray || type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
         {
-            var element = type.GetElementType();
-            var array = Array.CreateInstance(element, Lengths.TryGetValue(key, out int n) ? n : DefaultLength);
-            for (int i = 0; i < array.Length; i++)
-                if (!element.IsValueType) array.SetValue(Make(element, name + i, key, parent, roots, depth), i);
-            return array;
-        }
-        if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-        {
-            var element = type.GetGenericArguments()[0];
-            var list = (IList)Activator.CreateInstance(type);
+            var element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
             int n = Lengths.TryGetValue(key, out int len) ? len : DefaultLength;
+            var items = type.IsArray ? Array.CreateInstance(element, n) : (IList)Activator.CreateInstance(type);
             for (int i = 0; i < n; i++)
-                list.Add(element.IsValueType ? Activator.CreateInstance(element) : Make(element, name + i, key, parent, roots, depth));
-            return list;
+            {
+                object item = element.IsValueType ? Activator.CreateInstance(element) : Make(element, name + i, key, parent, roots, depth);
+                if (type.IsArray) items[i] = item; else items.Add(item);
+            }
+            return items;
         }
         if (typeof(Component).IsAssignableFrom(type))
         {

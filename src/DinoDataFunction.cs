@@ -30,16 +30,7 @@ public sealed class DinoDataFunction
     /// </summary>
     public static List<int> GetDinoUnlockCount()
     {
-        List<int> count = new List<int> { 0, 0 };
-
-        foreach (int number in DinoSetting.setting.Keys)
-        {
-            List<int> one = GetDinoUnlockCount(number);
-            count[0] += one[0];
-            count[1] += one[1];
-        }
-
-        return count;
+        return SumOverDinos(GetDinoUnlockCount);
     }
 
     /// <summary>
@@ -55,11 +46,16 @@ public sealed class DinoDataFunction
     /// </summary>
     public static List<int> GetEtcUnlockCount()
     {
+        return SumOverDinos(GetEtcUnlockCount);
+    }
+
+    private static List<int> SumOverDinos(System.Func<int, List<int>> _count)
+    {
         List<int> count = new List<int> { 0, 0 };
 
         foreach (int number in DinoSetting.setting.Keys)
         {
-            List<int> one = GetEtcUnlockCount(number);
+            List<int> one = _count(number);
             count[0] += one[0];
             count[1] += one[1];
         }

@@ -14,7 +14,20 @@ public class GameData : Singleton<GameData>
     {
         get { return dinoData; }
         // A loaded DinoData goes into the dictionary already in use: the screens keep DinoData.data from Awake.
-        set { if (dinoData == null || value == null || value == dinoData) dinoData = value; else { dinoData.data.Clear(); foreach (var pair in value.data) dinoData.data.Add(pair.Key, pair.Value); } }
+        set
+        {
+            if (dinoData == null || value == null || value == dinoData)
+            {
+                dinoData = value;
+                return;
+            }
+
+            dinoData.data.Clear();
+            foreach (var pair in value.data)
+            {
+                dinoData.data.Add(pair.Key, pair.Value);
+            }
+        }
     }
 
     public SystemData SystemData

@@ -31,13 +31,13 @@ namespace UnityEngine
         double until = -1;
         public float waitTime { get; set; }
         public WaitForSecondsRealtime(float time) { waitTime = time; }
-        internal override void OnYield() => until = Engine.realtime + waitTime;
+        internal override void OnYield() => until = Engine.unscaledTime + waitTime;
         public override bool keepWaiting
         {
             get
             {
-                if (until < 0) until = Engine.realtime + waitTime;
-                bool wait = Engine.realtime < until - 1e-5;
+                if (until < 0) until = Engine.unscaledTime + waitTime;
+                bool wait = Engine.unscaledTime < until - 1e-5;
                 if (!wait) until = -1;
                 return wait;
             }

@@ -13,7 +13,7 @@ namespace UnityEngine
     public static class Engine
     {
         const double FrameTime = 1.0 / 60.0;
-        internal static double time, unscaledTime, realtime;
+        internal static double time, unscaledTime;
         internal static int frameCount;
         internal static bool inFrame;
         internal static GameObject constructingFor;
@@ -64,7 +64,7 @@ namespace UnityEngine
                 frameCount++;
                 Time.unscaledDeltaTime = (float)FrameTime;
                 Time.deltaTime = (float)(FrameTime * Time.timeScale);
-                time += FrameTime * Time.timeScale; unscaledTime += FrameTime; realtime += FrameTime;
+                time += FrameTime * Time.timeScale; unscaledTime += FrameTime;
                 Input.NextFrame();
                 ProcessDestroys();  // those asked for outside a frame (e.g. in Awake during a host-started load)
                 foreach (var c in components.ToArray()) if (Runnable(c) && !c.started) DoStart(c);
@@ -187,7 +187,7 @@ namespace UnityEngine
             foreach (var x in all)
             {
                 x.destroyed = true;
-                foreach (var c in x.comps) { c.destroyed = true; if (c is MonoBehaviour mb) Scheduler.StopAll(mb); }
+                foreach (var c in x.comps) { c.destroyed = true; if (c is MonoBehaviour mb) Scheduler.StopAll(mb); } // also any started in OnDestroy
             }
             components.RemoveAll(c => c.destroyed);
             objects.RemoveAll(x => x.destroyed);
@@ -231,7 +231,7 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; } = 1f / 60f;
         public static float time => (float)Engine.time;
         public static float unscaledTime => (float)Engine.unscaledTime;
-        public static float realtimeSinceStartup => (float)Engine.realtime;
+        public static float realtimeSinceStartup => (float)Engine.unscaledTime;
         public static int frameCount => Engine.frameCount;
     }
 }

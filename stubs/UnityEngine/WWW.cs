@@ -7,49 +7,38 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
-        readonly Task task;
-        byte[] data;
-        string err;
+        readonly string url;
+        readonly byte[] data = Array.Empty<byte>();
+        readonly string err;
         Texture2D tex;
-
-        public string url { get; }
 
         public WWW(string url)
         {
             this.url = url;
-            task = Task.Run(async () =>
+            try
             {
-                try
-                {
-                    using HttpResponseMessage r = await client.GetAsync(url).ConfigureAwait(false);
-                    data = await r.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-                    if (!r.IsSuccessStatusCode) err = (int)r.StatusCode + " " + r.ReasonPhrase;
-                }
-                catch (Exception e)
-                {
-                    data = Array.Empty<byte>();
-                    err = e is TaskCanceledException ? "Request timeout" : e.GetBaseException().Message;
-                }
-            });
-            task.Wait();
+                using HttpResponseMessage r = client.GetAsync(url).GetAwaiter().GetResult();
+                data = r.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
+                if (!r.IsSuccessStatusCode) err = (int)r.StatusCode + " " + r.ReasonPhrase;
+            }
+            catch (Exception e)
+            {
+                err = e is TaskCanceledException ? "Request timeout" : e.GetBaseException().Message;
+            }
         }
 
-        public bool isDone => task.IsCompleted;
-        public override bool keepWaiting => !isDone;
-        public float progress => isDone ? 1f : 0f;
-        public string error => isDone ? err : null;
-        public byte[] bytes => isDone ? data : Array.Empty<byte>();
-        public int bytesDownloaded => bytes.Length;
+        public bool isDone => true;
+        public override bool keepWaiting => false;
+        public string error => err;
 
         public string text
         {
             get
             {
-                if (!isDone || data == null) return "";
                 string s = Encoding.UTF8.GetString(data);
                 return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
             }
@@ -60,7 +49,7 @@ namespace UnityEngine
         {
             get
             {
-                if (tex != null || !isDone) return tex ?? new Texture2D(8, 8);
+                if (tex != null) return tex;
                 tex = new Texture2D(8, 8) { name = url };
                 tex.LoadImage(data);
                 return tex;
@@ -69,9 +58,7 @@ namespace UnityEngine
 
         public void LoadImageIntoTexture(Texture2D texture)
         {
-            if (isDone && texture != null) texture.LoadImage(data);
+            if (texture != null) texture.LoadImage(data);
         }
-
-        public void Dispose() { }
     }
 }
