@@ -192,7 +192,7 @@ public sealed class DinoDataFunction
     }
 
     /// <summary>
-    /// Sum of every dino's level.
+    /// Sum of the levels of the dinos the player owns (unlocked).
     /// </summary>
     public static int GetAllLevel()
     {
@@ -200,7 +200,7 @@ public sealed class DinoDataFunction
 
         foreach (DinoData.Dino dino in Data.Values)
         {
-            total += dino.stat.level;
+            if (dino.unlock.dino) total += dino.stat.level;
         }
 
         return total;

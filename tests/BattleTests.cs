@@ -61,7 +61,7 @@ public class BattleHostTests
         Assert.Contains("gameResultText: Victory!", run.Lines);
         int reward = int.Parse(run.Lines.Single(l => l.StartsWith("gameRewardCoinText")).Split('X')[1]);
         Assert.Contains("dinoCoinText: " + (100 - 50 + reward), run.Lines);
-        Assert.Contains("expText: Total Level (34/40)", run.Lines);
+        Assert.Contains("expText: Total Level (4/20)", run.Lines);
         Assert.Equal("sound: clickAudioClip", run.Lines.Last(l => l.StartsWith("sound: ")));
     }
 

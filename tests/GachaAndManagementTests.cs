@@ -72,6 +72,7 @@ public class GachaAndManagementTests
         Assert.Contains("alertText1: Not enough coins.", run.Lines);
         Assert.Contains("dinoSliderText: Dino 4/33", run.Lines);
         Assert.Contains("dinoCoinText: 80", run.Lines);
+        Assert.Equal(new[] { "expText: Total Level (3/20)", "expText: Total Level (3/20)", "expText: Total Level (4/20)" }, run.Lines.Where(l => l.StartsWith("expText")));
         Assert.Equal("dinoNameText: Rex", run.Lines.Last(l => l.StartsWith("dinoNameText")));
 
         var again = Run(run.DataPath, "open Management", "show");

@@ -39,7 +39,7 @@ public class ShopServiceCheatTests
         Assert.Contains("alertText0: Not enough coins.", run.Lines);
         Assert.Contains("sound: levelUpClip", run.Lines);
         Assert.Contains("expText: Lv 2", run.Lines);
-        Assert.Contains("expText: Total Level (34/40)", run.Lines);
+        Assert.Contains("expText: Total Level (4/20)", run.Lines);
         Assert.Equal(2, run.Lines.Count(l => l == "dinoCoinText: 70"));   // refused at level 100: coins stay
     }
 
@@ -76,7 +76,7 @@ public class ShopServiceCheatTests
         Assert.True(File.Exists(Path.Combine(run.DataPath, "savedgames", "dinobattlearena_SaveFile.bin")));
         // Logged out: progress reset; signed in again: restored.
         InOrder(run, "alertText: Logged in.", "dinoCoinText: 0", "sign: Log In", "alertText: Saved.",
-            "dinoCoinText: 100", "expText: Total Level (53/60)", "alertText: Logged in.");
+            "dinoCoinText: 100", "expText: Total Level (23/40)", "alertText: Logged in.");
     }
 
     [Theory]
