@@ -1,5 +1,5 @@
 // Stand-in for Unity IAP receipt validation (UnityEngine.Purchasing.Security): the tangles hold no keys
-// and the validator does no real check (a non-empty receipt passes with no parsed receipts).
+// and the validator refuses every receipt (IAPSecurityException) unless test code set FakeStore.Paid.
 using System;
 
 namespace UnityEngine.Purchasing.Security
@@ -44,7 +44,7 @@ namespace UnityEngine.Purchasing.Security
 
         public IPurchaseReceipt[] Validate(string unityIAPReceipt)
         {
-            if (string.IsNullOrEmpty(unityIAPReceipt)) throw new IAPSecurityException("empty receipt");
+            if (!FakeStore.Paid) throw new IAPSecurityException("receipt not valid");
             return new IPurchaseReceipt[0];
         }
     }
