@@ -121,14 +121,14 @@ public class AdManager : Singleton<AdManager> {
         interstitial.OnAdOpening += delegate(object sender, EventArgs args) {
         };
 
-        // The callback stored by ShowInterstitial runs first, then the same ad object loads the
-        // next interstitial for the following show.
+        // The callback stored by ShowInterstitial runs first, then a new ad object (a shown one
+        // cannot load again) loads the next interstitial for the following show.
         interstitial.OnAdClosed += delegate(object sender, EventArgs args) {
             if (interstitialCloseAction != null) {
                 interstitialCloseAction();
             }
 
-            interstitial.LoadAd(CreateAdRequest());
+            InitInterstitial(_adCodeId);
         };
 
         interstitial.OnAdFailedToLoad += delegate(object sender, AdFailedToLoadEventArgs args) {

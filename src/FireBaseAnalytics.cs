@@ -1,6 +1,7 @@
 /*
- * Once the Firebase dependency check finishes, logs four standard analytics events each time this
- * component starts, or logs an error naming the status when dependencies are unavailable.
+ * Once the Firebase dependency check finishes, logs the app-open and login analytics events each
+ * time this component starts, or logs an error naming the status when dependencies are unavailable.
+ * The payment and purchase events are logged by IAPManager when a purchase brings its coins.
  */
 using System;
 using System.Threading.Tasks;
@@ -17,17 +18,11 @@ public class FireBaseAnalytics : Singleton<FireBaseAnalytics> {
         FirebaseApp.CheckAndFixDependenciesAsync().ContinueWith(task => {
             DependencyStatus dependencyStatus = task.Result;
             if (dependencyStatus == DependencyStatus.Available) {
-                //결제수단 이벤트.
-                FirebaseAnalytics.LogEvent(FirebaseAnalytics.EventAddPaymentInfo);
-
                 //게임 실행 이벤트.
                 FirebaseAnalytics.LogEvent(FirebaseAnalytics.EventAppOpen);
 
                 //로그인 이벤트.
                 FirebaseAnalytics.LogEvent(FirebaseAnalytics.EventLogin);
-
-                //구매 이벤트.
-                FirebaseAnalytics.LogEvent(FirebaseAnalytics.EventEcommercePurchase);
             }
             else {
                 Debug.LogError(String.Format("Could not resolve all Firebase dependencies: {0}", dependencyStatus));

@@ -213,7 +213,14 @@ public class GFunction : MonoBehaviour
         if ( itemList.Count != 0)
         {
             int num       = Random.Range(0, itemList.Count);
+            int dinoNum   = itemList[ num ][1];
+            int skinNum   = itemList[ num ][2];
+            int motionNum = itemList[ num ][3];
+
             gachaList.Add( itemList[ num ] );
+            if ( itemList[ num ][0] == 1 )                                         copyData[ dinoNum ].unlock.story = true;
+            else if ( copyData[ dinoNum ].unlock.motion[ skinNum ][ motionNum ] )  copyData[ dinoNum ].stat.ExpUp(1);
+            else                                                                   copyData[ dinoNum ].unlock.motion[ skinNum ][ motionNum ] = true;
             itemList.RemoveAt( num );
             return true;
         }
@@ -228,6 +235,7 @@ public class GFunction : MonoBehaviour
             int dinoNum   = dinoList[ num ][1];
 
             gachaList.Add( dinoList[ num ] );
+            if ( copyData[ dinoNum ].unlock.dino )  copyData[ dinoNum ].stat.ExpUp(10);
             copyData[ dinoNum ].unlock.dino = true;
             itemList = GetItemList();
             skinList = GetSkinList();
@@ -247,6 +255,7 @@ public class GFunction : MonoBehaviour
             int skinNum = skinList[ num ][2];
 
             gachaList.Add( skinList[ num ] );
+            if ( copyData[ dinoNum ].unlock.skin[ skinNum ] )  copyData[ dinoNum ].stat.ExpUp(3);
             copyData[ dinoNum ].unlock.skin[ skinNum ] = true;
             itemList = GetItemList();
             dinoList = GetDinoList();
@@ -335,7 +344,6 @@ public class GFunction : MonoBehaviour
             if ( !data.story)
             {
                 itemList.Add( new List<int>() { 1, num, -1, -1 } );
-                copyData[ num ].unlock.story = true;
             }
 
             for ( int i = 0; i < pair.Value.motion.skin.Count; i++ )
@@ -352,12 +360,10 @@ public class GFunction : MonoBehaviour
                         if ( isMax )                     continue;
 
                         itemList.Add( new List<int>() { 3, num, i, j } );
-                        copyData[ pair.Key ].stat.ExpUp(1);
                     }
                     else
                     {
                         itemList.Add( new List<int>() { 3, num, i, j } );
-                        copyData[ num ].unlock.motion[i][j] = true;
                     }
                 }
                 //훈련
@@ -370,12 +376,10 @@ public class GFunction : MonoBehaviour
                         if ( isMax )                     continue;
 
                         itemList.Add( new List<int>() { 4, num, i, j+3 } );
-                        copyData[ pair.Key ].stat.ExpUp(1);
                     }
                     else
                     {
                         itemList.Add( new List<int>() { 4, num, i, j+3 } );
-                        copyData[ num ].unlock.motion[i][j+3] = true;
                     }
                 }
                 //방어
@@ -388,12 +392,10 @@ public class GFunction : MonoBehaviour
                         if ( isMax )                     continue;
 
                         itemList.Add( new List<int>() { 5, num, i, j+5 } );
-                        copyData[ pair.Key ].stat.ExpUp(1);
                     }
                     else
                     {
                         itemList.Add( new List<int>() { 5, num, i, j+5 } );
-                        copyData[ num ].unlock.motion[i][j+5] = true;
                     }
                 }
             }
@@ -413,7 +415,6 @@ public class GFunction : MonoBehaviour
             {
                 if ( isMax )            continue;
 
-                copyData[ pair.Key ].stat.ExpUp(10);
                 dinoList.Add( new List<int>() { 0, pair.Key, 0, -1} );
             }
             else
@@ -442,7 +443,6 @@ public class GFunction : MonoBehaviour
                 {
                     if ( isMax )                       continue;
 
-                    copyData[ pair.Key ].stat.ExpUp(3);
                     skinList.Add( new List<int>() { 2, pair.Key, i, -1} );
                 }
                 else

@@ -13,7 +13,7 @@ public class GPGSCloud : MonoBehaviour
     public enum DataState { Save, Load }
     static DataState dataState;
     static string SaveFileName = "dinobattlearena_SaveFile";
-    static Action<CallbackState> cloudCallback = null;
+    static Action<CallbackState> cloudCallback = delegate { };
 
     [System.Serializable]
     public class DataContainer
@@ -31,7 +31,7 @@ public class GPGSCloud : MonoBehaviour
 #region DataOpen
     public static void CheckDataEmpty()
     {
-        DataSaveLoad(DataState.Load, null);
+        DataSaveLoad(DataState.Load, delegate { });
     }
     public static void DataSaveLoad(DataState _dataState, Action<CallbackState> _callback)
     {
@@ -119,7 +119,7 @@ public class GPGSCloud : MonoBehaviour
     {
         try
         {
-            string fileName = _game.Filename;
+            string fileName = _game?.Filename;
 
             Debug.Log("OnSavedGameSelected : " + _status);
 

@@ -239,20 +239,22 @@ public class GameServiceUI : MonoBehaviour
 
                         case GPGSCloud.CallbackState.SaveFail:
                             Alert.instance.Execute(Xml.GetXmlString(Xml.GameServiceElement.FailSave));
-                            return;
+                            break;
 
                         case GPGSCloud.CallbackState.DataOpenFail:
                             Alert.instance.Execute(Xml.GetXmlString(Xml.GameServiceElement.FailOpen));
-                            return;
+                            break;
                     }
 
                     SetLogingAnimPlay(false, true);
+                    UIObejctDeepManager.SetFunctionOption(true);
                 });
             },
             () =>
             {
                 this.loging = false;
                 SetLogingAnimPlay(false, true);
+                UIObejctDeepManager.SetFunctionOption(true);
             }
             );
         }

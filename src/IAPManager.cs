@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.Purchasing.Security;
 using UnityEngine.EventSystems;
+using Firebase.Analytics;
 
 public class IAPManager : Singleton<IAPManager>, IStoreListener{
 
@@ -228,6 +229,12 @@ public class IAPManager : Singleton<IAPManager>, IStoreListener{
 
             // コインが付与されるときの処理
             if(coinNum != 0) {
+                //결제수단 이벤트.
+                FirebaseAnalytics.LogEvent(FirebaseAnalytics.EventAddPaymentInfo);
+
+                //구매 이벤트.
+                FirebaseAnalytics.LogEvent(FirebaseAnalytics.EventEcommercePurchase);
+
                 //アイテム処理を行ったのでデータセーブ呼ぶ
                 EventManager.TriggerEvent(EventManager.Events.UpdateResource);
                 EventManager.TriggerEvent(EventManager.Events.TryCloudSave, () => { InstanceAlert(coinNum); });

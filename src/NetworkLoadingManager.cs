@@ -1,7 +1,7 @@
 /*
  * Starts NetworkUtil.CheckInternetConnection with 5 alongside a five-second realtime timer. A
- * finished check reports its result and stops the timer. If the timer fires first, it reports
- * false and stops the check one second later.
+ * finished check reports its result and stops the timer. If the timer fires first, it stops the
+ * check and reports false.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -28,10 +28,10 @@ public class NetworkLoadingManager : MonoBehaviour
     {
         yield return new WaitForSecondsRealtime(5);
 
+        StopCoroutine(loading);
+
         action(false);
 
         yield return new WaitForSecondsRealtime(1);
-
-        StopCoroutine(loading);
     }
 }

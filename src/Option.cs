@@ -241,7 +241,7 @@ public sealed class Option : MonoBehaviour
         float speed = 30f;
         while (true)
         {
-            trans.Rotate(dir, speed * Time.deltaTime);
+            trans.Rotate(dir, speed * Time.unscaledDeltaTime);
             yield return null;
         }
     }

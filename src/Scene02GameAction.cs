@@ -76,12 +76,12 @@ public class Scene02GameAction : MonoBehaviour
                 if (dinoNum == 16)
                 {
                     control.Trans(skin, isRobot); // 16 (0, 1 으로가기)
-                    SetSkin(control, dinoNum);
+                    SetSkin(control, skin);
 
                     yield return new WaitForSeconds(control.GetTightTime()); // 대기
                     control = ReInstantiate(_player, control, dinoIndex, dinoNum, skin); // 리폴드
                     control.SetStand(isRobot); // 16 크리스탈(리폴드)
-                    SetSkin(control, dinoNum);
+                    SetSkin(control, skin);
                 }
                 else
                 {
@@ -89,7 +89,7 @@ public class Scene02GameAction : MonoBehaviour
 
                     control.Trans(skin, isRobot);
 
-                    SetSkin(control, dinoNum);
+                    SetSkin(control, skin);
                     yield return new WaitForSeconds(control.GetTightTime());
                 }
             }
@@ -98,7 +98,7 @@ public class Scene02GameAction : MonoBehaviour
                 control = ReInstantiate(_player, control, dinoIndex, dinoNum, skin); // 리폴드가 아닌 리폴드 다이노들
 
                 control.Trans(skin, isRobot);
-                SetSkin(control, dinoNum);
+                SetSkin(control, skin);
                 yield return new WaitForSeconds(control.GetTightTime());
             }
         }

@@ -280,14 +280,14 @@ public sealed class SpineController : MonoBehaviour
         {
             if (anim.skeleton.Data.FindAnimation(_motionName.ToString()) != null)
             {
-                anim.state.AddAnimation(0, _motionName.ToString(), true, mixDelay);
+                anim.state.AddAnimation(0, _motionName.ToString(), loop, mixDelay);
             }
         }
         else
         {
             if (graphic.SkeletonData.FindAnimation(_motionName.ToString()) != null)
             {
-                graphic.AnimationState.AddAnimation(0, _motionName.ToString(), true, mixDelay);
+                graphic.AnimationState.AddAnimation(0, _motionName.ToString(), loop, mixDelay);
             }
         }
     }

@@ -24,7 +24,7 @@ public sealed class SystemConst
     /// <summary>
     /// The download link is assembled at compile time by appending GOM_NUM to the link text.
     /// </summary>
-    public const string MELVOLIN_DOWNLOAD_LINK = "http://m.portal.example/detail.html?game_id" + GOM_NUM;
+    public const string MELVOLIN_DOWNLOAD_LINK = "http://m.portal.example/detail.html?game_id=" + GOM_NUM;
 
     // 플레이 스토어
     public const string PLAY_STORE_W = "https://play.google.com/store/apps/details?id=";

@@ -57,10 +57,12 @@ public sealed class Util
     /// </summary>
     public byte[] GetScreenshot()
     {
-        Texture2D tex = new Texture2D(1024, 700);
-        tex.ReadPixels(new Rect(0, 0, Screen.width, Screen.width / 1024 * 700), 0, 0);
+        Texture2D tex = new Texture2D(Screen.width, Screen.width * 700 / 1024);
+        tex.ReadPixels(new Rect(0, 0, tex.width, tex.height), 0, 0);
 
-        return tex.EncodeToPNG();
+        byte[] png = tex.EncodeToPNG();
+        Object.Destroy(tex);
+        return png;
     }
 
     public Color HexToGetColor(string _hex)

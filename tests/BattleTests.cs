@@ -4,6 +4,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Spine.Unity;
 using UnityEngine;
 using Xunit;
 
@@ -151,6 +152,46 @@ public class BattleRuleTests
         Inactive<GameResultFunction>().Init(winner);
 
         Assert.Equal(expected, system.AIStateUnlock);
+    }
+
+    // The robot transform of a double-root dino puts on the robot skin (skin 3), also on the robot
+    // prefab that replaces the dino.
+    [Theory]
+    [InlineData(16)]
+    [InlineData(31)]
+    public void RobotTransformPutsOnTheRobotSkin(int number)
+    {
+        var dino = Engine.Asset(() =>
+        {
+            var go = new GameObject("dino");
+            var skeleton = new GameObject("skeleton");
+            skeleton.transform.SetParent(go.transform, false);
+            skeleton.AddComponent<SkeletonAnimation>().skeletonDataAsset = new SkeletonDataAsset(new Spine.SkeletonData(
+                Enum.GetNames(typeof(SpineController.motion)), 1f, new[] { "skin1", "skin2", "skin3" }));
+            skeleton.AddComponent<MeshRenderer>();
+            go.AddComponent<SpineController>().isSprite = true;
+            go.AddComponent<DinoSpine>();
+            return go;
+        });
+        players.PlayerData(GameEnum.Player.Player).dinoNumber = 1;
+        players.PlayerData(GameEnum.Player.Player).skin = 0;
+        players.PlayerData(GameEnum.Player.Enemy).dinoNumber = number;
+        players.PlayerData(GameEnum.Player.Enemy).skin = 3;
+        var publicData = Inactive<PublicData>();
+        publicData.spineSprite = Enumerable.Repeat(dino, 33).ToArray();
+        publicData.dino16Sprite_R = publicData.dino31Sprite_R = dino;
+        var sceneData = Inactive<Scene02GameData>();
+        sceneData.publicData = publicData;
+        sceneData.gameObject.SetActive(true);
+        var action = new GameObject("action").AddComponent<Scene02GameAction>();
+        action.publicData = publicData;
+        action.sceneData = sceneData;
+
+        action.StartCoroutine(action.IETrans(GameEnum.Player.Enemy));
+        Engine.Run(3f);
+
+        var skeletonAnimation = sceneData.GetDinoSpine(GameEnum.Player.Enemy).GetComponentInChildren<SkeletonAnimation>();
+        Assert.Equal("skin3", skeletonAnimation.Skeleton.Skin?.Name);
     }
 
     [Theory]

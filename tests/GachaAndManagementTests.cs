@@ -170,6 +170,24 @@ public class GachaAndManagementRuleTests
         Assert.All(list, prize => Assert.Equal(1, prize[1]));
     }
 
+    // A skin drawn in a 10 + 1 lists its motions anew; a story or motion listed before and not
+    // drawn stays in the lists, so all eleven prizes left are drawn whatever the order.
+    [Fact]
+    public void TenPlusOneKeepsWhatItListedAndDidNotDraw()
+    {
+        var data = AllOwnedAtMax();
+        data[1].unlock.story = data[2].unlock.story = data[3].unlock.story = data[1].unlock.skin[1] = data[1].unlock.motion[0][1] = false;
+        for (int j = 0; j < 7; j++) data[1].unlock.motion[1][j] = false;
+        var gFunction = NewGFunction();
+        for (int seed = 1; seed <= 20; seed++)
+        {
+            UnityEngine.Random.InitState(seed);
+            var list = gFunction.GetGachaItemList().Select(p => string.Join(",", p)).ToList();
+            Assert.Equal(11, list.Distinct().Count());
+            Assert.Subset(list.ToHashSet(), new HashSet<string> { "1,1,-1,-1", "1,2,-1,-1", "1,3,-1,-1", "3,1,0,1" });
+        }
+    }
+
     [Theory]
     [InlineData(96f, 1f, 3f)]
     [InlineData(0f, 1f, 3f)]

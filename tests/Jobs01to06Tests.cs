@@ -24,7 +24,7 @@ public class Jobs01to06Tests
     public void Job1_StartLogsPlaysAndShowsTheMenu()
     {
         var run = Run(null, "wait 5", "show", "quit");
-        Assert.Equal(new[] { "analytics: add_payment_info", "analytics: app_open", "analytics: login", "analytics: ecommerce_purchase" },
+        Assert.Equal(new[] { "analytics: app_open", "analytics: login" },
             run.Lines.Where(l => l.StartsWith("analytics: ")));
         Assert.Contains("sound: bgm", run.Lines);
         Assert.Subset(run.Lines.ToHashSet(), English.Append("dinoCoinText: 0").ToHashSet());

@@ -51,6 +51,7 @@ public class ShopServiceCheatTests
         Assert.Contains("ConsumableproductPriceText4: 28.49 <size=18>USD</size>", run.Lines);
         Assert.Contains("alertText: Purchase failed.", run.Lines);
         Assert.Contains("dinoCoinText: 0", run.Lines);
+        Assert.DoesNotContain("analytics: ecommerce_purchase", run.Lines);
     }
 
     [Fact]
@@ -86,10 +87,28 @@ public class ShopServiceCheatTests
     {
         var first = Run(new[] { "click GameServiceUI._SingAndLoad", "wait 3", "click GameCheat._Cheat_DinoCoin" }
             .Concat(logout ? new[] { "click GameServiceUI._SingAndLoad", "click AlertWindow.yesButton", "wait 3" } : new string[0]).ToArray());
-        var next = HostRun.Start(new[] { "wait 7", "show", "click GameServiceUI._SingAndLoad", "click AlertWindow.noButton", "show", "quit" }, first.DataPath);
+        var next = HostRun.Start(new[] { "wait 7", "show", "click GameServiceUI._SingAndLoad", "click AlertWindow.noButton", "show",
+            "wait 3", "key escape", "show", "quit" }, first.DataPath);
         Assert.Contains(sign, next.Lines);
         Assert.Contains(coins, next.Lines);
         Assert.Equal("dinoCoinText: 100", next.Lines.Last(l => l.StartsWith("dinoCoinText")));
+        Assert.Contains("versionText: Version 1.0", next.Lines);   // the back key opens Options again
+    }
+
+    // A logout whose cloud save fails: the failure shows, the player stays signed in, the button and
+    // the back key work again.
+    [Fact]
+    public void ALogoutWhoseCloudSaveFailsKeepsThePlayerSignedIn()
+    {
+        var first = Run("click GameServiceUI._SingAndLoad", "wait 3");
+        string saves = Path.Combine(first.DataPath, "savedgames");
+        Directory.Delete(saves, true);
+        File.WriteAllText(saves, "");   // the saved games can no longer be written
+        var next = HostRun.Start(new[] { "wait 7", "click GameServiceUI._SingAndLoad", "click AlertWindow.yesButton", "show",
+            "wait 3", "key escape", "show", "quit" }, first.DataPath);
+        Assert.Contains("alertText: Save failed.", next.Lines);
+        Assert.Contains("sign: Log Out", next.Lines);
+        Assert.Contains("versionText: Version 1.0", next.Lines);
     }
 
     [Fact]
@@ -205,10 +224,15 @@ public class ShopServiceRuleTests
         var shop = Singleton<IAPManager>.singleton;
         Engine.Frame();
         int before = Sys.DinoCoin;
+        var console = Console.Out;
+        var printed = new StringWriter();
+        Console.SetOut(printed);
         FakeStore.Paid = true;
         try { shop.BuyConsumable(pack); }
-        finally { FakeStore.Paid = false; }
+        finally { FakeStore.Paid = false; Console.SetOut(console); }
         Assert.Equal(before + GameConst.SHOP_COIN[pack], Sys.DinoCoin);
+        Assert.Contains("analytics: add_payment_info", printed.ToString());
+        Assert.Contains("analytics: ecommerce_purchase", printed.ToString());
     }
 
     [Theory]
@@ -228,5 +252,22 @@ public class ShopServiceRuleTests
         Assert.Equal(expected, states.Last());
         Assert.Equal(savedBefore ? 42 : 0, Sys.DinoCoin);
         GameService.SignOut();
+    }
+
+    // CheckDataEmpty loads the cloud save with no callback; neither it nor the cloud UI throws then.
+    [Fact]
+    public void CheckDataEmptyLoadsTheCloudSaveWithoutACallback()
+    {
+        FreshFolder();
+        PlayGamesPlatform.Activate();
+        GameService.SignIn(_ => { });
+        Sys.DinoCoin = 42;
+        GameService.CloudSave(_ => { });
+        Sys.DinoCoin = 0;
+        GPGSCloud.CheckDataEmpty();
+        Assert.Equal(42, Sys.DinoCoin);
+        GameService.SignOut();
+        GPGSCloud.CheckDataEmpty();
+        GameService.CloudUIShow();
     }
 }

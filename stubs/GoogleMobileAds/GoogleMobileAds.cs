@@ -1,4 +1,5 @@
-// Stand-in for the Google Mobile Ads Unity plugin (GoogleMobileAds.Api): no network, every load succeeds;
+// Stand-in for the Google Mobile Ads Unity plugin (GoogleMobileAds.Api): no network, every load succeeds,
+// but an interstitial is single-use: once shown it loads no further ad;
 // events fire synchronously inside Show (AdManager copes: it only stores flags and callbacks in them).
 using System;
 
@@ -53,18 +54,19 @@ namespace GoogleMobileAds.Api
 
     public class InterstitialAd
     {
-        bool loaded;
+        bool loaded, shown;
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdClosed;
         public InterstitialAd(string adUnitId) { }
-        public void LoadAd(AdRequest request) { loaded = true; OnAdLoaded?.Invoke(this, EventArgs.Empty); }
+        public void LoadAd(AdRequest request) { if (shown) return; loaded = true; OnAdLoaded?.Invoke(this, EventArgs.Empty); }
         public bool IsLoaded() { return loaded; }
         public void Show()
         {
             if (!loaded) return;
             loaded = false;
+            shown = true;
             Console.WriteLine("ad: interstitial");
             OnAdOpening?.Invoke(this, EventArgs.Empty);
             OnAdClosed?.Invoke(this, EventArgs.Empty);
