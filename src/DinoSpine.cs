@@ -85,6 +85,7 @@ public class DinoSpine : MonoBehaviour
             time += moveSpeed * Time.deltaTime;
         }
 
+        transform.position = _player == GameEnum.Player.Player ? GameConst.PLAYER_VECTOR_END : GameConst.ENEMY_VECTOR_END;
         SetStand(_isRobot);
     }
 

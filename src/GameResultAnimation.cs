@@ -249,7 +249,9 @@ public class GameResultAnimation : MonoBehaviour {
                         PlayLevelUpAnimation();
                         break;
                     }
-                    expSlider.maxValue = DinoDataFunction.GetLevelToNeedExp(level + 1);
+                    level++;
+                    needExp = DinoDataFunction.GetLevelToNeedExp(level);
+                    expSlider.maxValue = needExp;
                     sliderValue = 0;
                     PlayLevelUpAnimation();
                 }

@@ -97,7 +97,9 @@ public class LUI : MonoBehaviour
                 }
                 else
                 {
-                    expSlider.maxValue = DinoDataFunction.GetLevelToNeedExp( level+1 );
+                    level++;
+                    needExp = DinoDataFunction.GetLevelToNeedExp( level );
+                    expSlider.maxValue = needExp;
                     sliderValue = 0;
                     lAnimation.PlayLevelUpAnimation();
                 }

@@ -103,6 +103,7 @@ public class MBuyQuestion : MonoBehaviour
 		alertText1.text = Xml.GetXmlString(Xml.UIElement.CoinEnough);
 		alertText2.text = Xml.GetXmlString(Xml.UIElement.CoinGetTip);
 		alert.gameObject.SetActive(true);
+		StopAllCoroutines();
 		StartCoroutine(IEAlert());
 	}
 

@@ -30,6 +30,10 @@ public class MStory : MonoBehaviour
     public void StoryActive(int _dinoNum, int _dinoIndex)
     {
         UIObejctDeepManager.PushWindow(gameObject);
+        storyStat = true;
+        stoeyBackgroundObject.SetActive(storyStat);
+        stoeyCancelButtonObject.SetActive(storyStat);
+        storyText.gameObject.SetActive(storyStat);
         storyText.text = Xml.GetXmlString(ref Xml.DinoStory, "Dino" + _dinoNum);
         storyIllustImage.sprite = publicData.illustSprite[_dinoIndex];
         gameObject.SetActive(true);
