@@ -31,7 +31,5 @@ public class NetworkLoadingManager : MonoBehaviour
         StopCoroutine(loading);
 
         action(false);
-
-        yield return new WaitForSecondsRealtime(1);
     }
 }
