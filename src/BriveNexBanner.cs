@@ -110,7 +110,7 @@ public class BriveNexBanner : MonoBehaviour
 
     public void _DownloadButton()
     {
-            Application.OpenURL("market://details?id=" + appIDString);
+            Application.OpenURL(SystemConst.PLAY_STORE_M + appIDString);
     }
 
     public void _CancelButton()

@@ -129,7 +129,7 @@ public class DinoBattle : MonoBehaviour
   }
   private void NextScene()
   {
-    LoadingScene.Execute("InGame", 2);
+    LoadingScene.Execute(GameConst.IN_GAME, 2);
     main._StopBGM();
   }
   private void ButtonColor(int _satge)

@@ -86,7 +86,7 @@ public class DinoCard : MonoBehaviour {
 
         // At level 100 or above the bar is shown full as 10 of 10. Below that its maximum is the
         // experience needed for the current level and its value is the stored experience.
-        if (nowLevel >= 100) {
+        if (nowLevel >= GameConst.MAX_LEVEL) {
             levelSlider.maxValue = 10;
             levelSlider.value = 10;
         } else {

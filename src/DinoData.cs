@@ -131,7 +131,7 @@ public sealed class DinoData
 
         public bool LevelUp(int _value)
         {
-            if(level + _value <= 100)
+            if(level + _value <= GameConst.MAX_LEVEL)
             {
                 this.level += _value;
 
@@ -139,7 +139,7 @@ public sealed class DinoData
             }
             else
             {
-                level = 100;
+                level = GameConst.MAX_LEVEL;
                 exp = 0;
 
                 return false;
@@ -148,7 +148,7 @@ public sealed class DinoData
 
         public void ExpUp(int _value)
         {
-            if(level < 100)
+            if(level < GameConst.MAX_LEVEL)
             {
                 int _needExp = DinoDataFunction.GetLevelToNeedExp(level);
 
@@ -169,7 +169,7 @@ public sealed class DinoData
             }
             else
             {
-                level = 100;
+                level = GameConst.MAX_LEVEL;
                 exp = 0;
             }
         }

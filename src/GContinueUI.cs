@@ -219,7 +219,7 @@ public class GContinueUI : MonoBehaviour
                 case 0:// dino unlock
                     if(Gacha.data[dinoNum].unlock.dino)
                     {
-                        Gacha.data[dinoNum].stat.ExpUp(10);
+                        Gacha.data[dinoNum].stat.ExpUp(GameConst.OVERLAP_DINO_EXP);
                         overlap = true;
                     }
                     else
@@ -231,7 +231,7 @@ public class GContinueUI : MonoBehaviour
                 case 2:// skin unlock
                     if(Gacha.data[dinoNum].unlock.skin[skinNum])
                     {
-                        Gacha.data[dinoNum].stat.ExpUp(3);
+                        Gacha.data[dinoNum].stat.ExpUp(GameConst.OVERLAP_SKIN_EXP);
                         overlap = true;
                     }
                     else
@@ -243,7 +243,7 @@ public class GContinueUI : MonoBehaviour
                 case 5:// defence
                     if(Gacha.data[dinoNum].unlock.motion[skinNum][motionNum])
                     {
-                        Gacha.data[dinoNum].stat.ExpUp(1);
+                        Gacha.data[dinoNum].stat.ExpUp(GameConst.OVERLAP_ITEM_EXP);
                         overlap = true;
                     }
                     else

@@ -219,7 +219,7 @@ public class GFunction : MonoBehaviour
 
             gachaList.Add( itemList[ num ] );
             if ( itemList[ num ][0] == 1 )                                         copyData[ dinoNum ].unlock.story = true;
-            else if ( copyData[ dinoNum ].unlock.motion[ skinNum ][ motionNum ] )  copyData[ dinoNum ].stat.ExpUp(1);
+            else if ( copyData[ dinoNum ].unlock.motion[ skinNum ][ motionNum ] )  copyData[ dinoNum ].stat.ExpUp(GameConst.OVERLAP_ITEM_EXP);
             else                                                                   copyData[ dinoNum ].unlock.motion[ skinNum ][ motionNum ] = true;
             itemList.RemoveAt( num );
             return true;
@@ -235,7 +235,7 @@ public class GFunction : MonoBehaviour
             int dinoNum   = dinoList[ num ][1];
 
             gachaList.Add( dinoList[ num ] );
-            if ( copyData[ dinoNum ].unlock.dino )  copyData[ dinoNum ].stat.ExpUp(10);
+            if ( copyData[ dinoNum ].unlock.dino )  copyData[ dinoNum ].stat.ExpUp(GameConst.OVERLAP_DINO_EXP);
             copyData[ dinoNum ].unlock.dino = true;
             itemList = GetItemList();
             skinList = GetSkinList();
@@ -255,7 +255,7 @@ public class GFunction : MonoBehaviour
             int skinNum = skinList[ num ][2];
 
             gachaList.Add( skinList[ num ] );
-            if ( copyData[ dinoNum ].unlock.skin[ skinNum ] )  copyData[ dinoNum ].stat.ExpUp(3);
+            if ( copyData[ dinoNum ].unlock.skin[ skinNum ] )  copyData[ dinoNum ].stat.ExpUp(GameConst.OVERLAP_SKIN_EXP);
             copyData[ dinoNum ].unlock.skin[ skinNum ] = true;
             itemList = GetItemList();
             dinoList = GetDinoList();
@@ -336,7 +336,7 @@ public class GFunction : MonoBehaviour
         foreach( KeyValuePair<int, DinoSetting.Dino> pair in Gacha.setting )
         {
             int          num         = pair.Key;
-            bool         isMax       = copyData[ num ].stat.level >= 100;
+            bool         isMax       = copyData[ num ].stat.level >= GameConst.MAX_LEVEL;
             DinoData.Unlock  data = copyData[ num ].unlock;
 
             if ( ! data.dino  )                  continue;
@@ -409,7 +409,7 @@ public class GFunction : MonoBehaviour
 
         foreach( KeyValuePair<int, DinoSetting.Dino> pair in Gacha.setting )
         {
-            bool isMax = copyData[ pair.Key ].stat.level >= 100;
+            bool isMax = copyData[ pair.Key ].stat.level >= GameConst.MAX_LEVEL;
 
             if ( copyData[ pair.Key ].unlock.dino )
             {
@@ -434,7 +434,7 @@ public class GFunction : MonoBehaviour
             if ( ! copyData[ pair.Key ].unlock.dino )  continue;
 
             List<bool> skins = pair.Value.motion.skin;
-            bool isMax = copyData[ pair.Key ].stat.level >= 100;
+            bool isMax = copyData[ pair.Key ].stat.level >= GameConst.MAX_LEVEL;
             for ( int i = 0; i < skins.Count; i++ )
             {
                 if ( ! skins[i] )                      continue;

@@ -45,9 +45,9 @@ public class Gacha : MonoBehaviour
             return;
         }
 
-        if (Singleton<GameData>.singleton.SystemData.DinoCoin >= 3)
+        if (Singleton<GameData>.singleton.SystemData.DinoCoin >= GameConst.GACHA_PRICE)
         {
-            Singleton<GameData>.singleton.SystemData.DinoCoin -= 3;
+            Singleton<GameData>.singleton.SystemData.DinoCoin -= GameConst.GACHA_PRICE;
 
             EventManager.TriggerEvent(EventManager.Events.UpdateResource);
 

@@ -119,8 +119,8 @@ public class GachaItem : MonoBehaviour
     var dino = Gacha.data[num];
 
     var level = dino.stat.level;
-    expSlider.maxValue = level < 100 ? DinoDataFunction.GetLevelToNeedExp(level) : 10;
-    expSlider.value = level < 100 ? dino.stat.exp : 10;
+    expSlider.maxValue = level < GameConst.MAX_LEVEL ? DinoDataFunction.GetLevelToNeedExp(level) : 10;
+    expSlider.value = level < GameConst.MAX_LEVEL ? dino.stat.exp : 10;
     expText.text = $"Lv {level}";
 
     if (_beforLevel != -1 && _beforLevel != level)

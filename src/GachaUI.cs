@@ -126,7 +126,7 @@ public class GachaUI : MonoBehaviour
                 gAnimation.PlayLevelUpAnimation();
             }
 
-            if (afterLevel < 100)
+            if (afterLevel < GameConst.MAX_LEVEL)
             {
                 expSlider.maxValue = DinoDataFunction.GetLevelToNeedExp(afterLevel);
                 expSlider.value = Gacha.data[_dinoNum].stat.exp;
@@ -169,9 +169,9 @@ public class GachaUI : MonoBehaviour
                 }
                 else
                 {
-                    Gacha.data[dinoNum].stat.ExpUp(10);
-                    expUp.text =$"{Xml.GetXmlString(Xml.UIElement.Exp)} {10} {Xml.GetXmlString(Xml.UIElement.Up)}";
-                    expValue.text = $"+{10}EXP";
+                    Gacha.data[dinoNum].stat.ExpUp(GameConst.OVERLAP_DINO_EXP);
+                    expUp.text =$"{Xml.GetXmlString(Xml.UIElement.Exp)} {GameConst.OVERLAP_DINO_EXP} {Xml.GetXmlString(Xml.UIElement.Up)}";
+                    expValue.text = $"+{GameConst.OVERLAP_DINO_EXP}EXP";
                     SetOverlap(beforeLevel,dinoNum,true);
                 }
                 break;
@@ -185,9 +185,9 @@ public class GachaUI : MonoBehaviour
                 }
                 else
                 {
-                    Gacha.data[dinoNum].stat.ExpUp(3);
-                    expUp.text = $"{Xml.GetXmlString(Xml.UIElement.Exp)} {3} {Xml.GetXmlString(Xml.UIElement.Up)}";
-                    expValue.text = $"+{3}EXP";
+                    Gacha.data[dinoNum].stat.ExpUp(GameConst.OVERLAP_SKIN_EXP);
+                    expUp.text = $"{Xml.GetXmlString(Xml.UIElement.Exp)} {GameConst.OVERLAP_SKIN_EXP} {Xml.GetXmlString(Xml.UIElement.Up)}";
+                    expValue.text = $"+{GameConst.OVERLAP_SKIN_EXP}EXP";
                     SetOverlap(beforeLevel, dinoNum, true);
                 }
                 break;
@@ -200,9 +200,9 @@ public class GachaUI : MonoBehaviour
                 }
                 else
                 {
-                    Gacha.data[dinoNum].stat.ExpUp(1);
-                    expUp.text = $"{Xml.GetXmlString(Xml.UIElement.Exp)} {1} {Xml.GetXmlString(Xml.UIElement.Up)}";
-                    expValue.text = $"+{1}EXP";
+                    Gacha.data[dinoNum].stat.ExpUp(GameConst.OVERLAP_ITEM_EXP);
+                    expUp.text = $"{Xml.GetXmlString(Xml.UIElement.Exp)} {GameConst.OVERLAP_ITEM_EXP} {Xml.GetXmlString(Xml.UIElement.Up)}";
+                    expValue.text = $"+{GameConst.OVERLAP_ITEM_EXP}EXP";
                     SetOverlap(beforeLevel, dinoNum, true);
                 }
                 break;

@@ -30,7 +30,7 @@ public class GameResult : MonoBehaviour {
     }
 
     public void _OkButton() {
-        LoadingScene.Execute("Main", 2);
+        LoadingScene.Execute(GameConst.MAIN, 2);
         UIObejctDeepManager.SetFunctionEtc(true);
         buttons._ClickSound();
         scene02._StopBGM();

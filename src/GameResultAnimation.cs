@@ -229,12 +229,12 @@ public class GameResultAnimation : MonoBehaviour {
 
         float sliderValue = exp;
 
-        if (level < 100) {
+        if (level < GameConst.MAX_LEVEL) {
             expSlider.maxValue = needExp;
             expSlider.value = exp;
         }
 
-        if (level < 100) {
+        if (level < GameConst.MAX_LEVEL) {
             for (int up = 0; up < upExpCount; up++) {
                 sliderValue += 0.1f + 0.00001f;
 
@@ -243,7 +243,7 @@ public class GameResultAnimation : MonoBehaviour {
                 }
                 if (sliderValue >= needExp) {
                     Singleton<SoundManager>.singleton.SEPlay(levelUpClip);
-                    if (level + 1 >= 100) {
+                    if (level + 1 >= GameConst.MAX_LEVEL) {
                         expSlider.value = 10f;
                         expSlider.maxValue = 10f;
                         PlayLevelUpAnimation();
@@ -265,7 +265,7 @@ public class GameResultAnimation : MonoBehaviour {
         int currentLevel = data[_dinoNum].stat.level;
         expText.text = "Lv " + currentLevel;
 
-        if (currentLevel >= 100) {
+        if (currentLevel >= GameConst.MAX_LEVEL) {
             expSlider.maxValue = 10f;
             expSlider.value = 10f;
         }

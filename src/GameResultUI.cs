@@ -109,7 +109,7 @@ public class GameResultUI : MonoBehaviour
         int exp = data[_dinoNum].stat.exp;
         int level_exp = DinoDataFunction.GetLevelToNeedExp(lv);
 
-        if (lv < 100)
+        if (lv < GameConst.MAX_LEVEL)
         {
             expSlider.maxValue = level_exp;
             expSlider.value = exp;

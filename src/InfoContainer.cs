@@ -66,18 +66,18 @@ public class InfoContainer : MonoBehaviour {
 			float compareHp = hpPercent - hpSlider.value;
 
 			if (compareHp > 1) {
-				hpSlider.value += 1;
+				hpSlider.value += GameConst.HP_SLIDER_MOVE_UNIT;
 			} else if (compareHp < 1) {
-				hpSlider.value -= 1;
+				hpSlider.value -= GameConst.HP_SLIDER_MOVE_UNIT;
 			}
 
 			if (Mathf.Abs (compareHp) <= 1f) {
 				hpSlider.value = hpPercent;
 			}
 				
-			if (hpSlider.value >= 100)
+			if (hpSlider.value >= GameConst.HP_BAR_COLOR_BLUE)
 				hpBarImage.color = hpColor [0];
-			else if (hpSlider.value >= 50)
+			else if (hpSlider.value >= GameConst.HP_BAR_COLOR_YELLOW)
 				hpBarImage.color = hpColor [1];
 			else
 				hpBarImage.color = hpColor [2];

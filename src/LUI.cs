@@ -73,7 +73,7 @@ public class LUI : MonoBehaviour
 
         float sliderValue = exp;
 
-        if ( level < 100 )
+        if ( level < GameConst.MAX_LEVEL )
         {
             expSlider.maxValue = needExp;
             expSlider.value = exp;
@@ -88,7 +88,7 @@ public class LUI : MonoBehaviour
             if ( sliderValue >= needExp )
             {
                 Singleton<SoundManager>.singleton.SEPlay( levelUpClip );
-                if ( (level + 1) >= 100)
+                if ( (level + 1) >= GameConst.MAX_LEVEL)
                 {
                     expSlider.value    = 10;
                     expSlider.maxValue = 10;
@@ -116,7 +116,7 @@ public class LUI : MonoBehaviour
 
         EventManager.TriggerEvent( EventManager.Events.GpgsClassExpUiUpdate );
 
-        if ( current >= 100 )
+        if ( current >= GameConst.MAX_LEVEL )
         {
             expSlider.maxValue = 10;
             expSlider.value = 10;

@@ -34,7 +34,7 @@ public class LevelUpCenter : MonoBehaviour
 
     private bool LevelCheck()
     {
-        if ( data[number].stat.level >= 100 )
+        if ( data[number].stat.level >= GameConst.MAX_LEVEL )
         {
             lUI.SetExpUpCanvas( false );
             return true;
@@ -60,9 +60,9 @@ public class LevelUpCenter : MonoBehaviour
 
             return;
         }
-        if ( Singleton<GameData>.singleton.SystemData.DinoCoin >= 10 )
+        if ( Singleton<GameData>.singleton.SystemData.DinoCoin >= GameConst.LEVELUP_CENTER_PRICE )
         {
-            Singleton<GameData>.singleton.SystemData.DinoCoin -= 10;
+            Singleton<GameData>.singleton.SystemData.DinoCoin -= GameConst.LEVELUP_CENTER_PRICE;
             EventManager.TriggerEvent( EventManager.Events.UpdateResource );
             buttons._ClickSound();
             lAnimation.StartExpUpFlow( number );

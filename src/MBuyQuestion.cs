@@ -46,7 +46,7 @@ public class MBuyQuestion : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 文面とディノコインはマジックナンバー
+	/// 文面と価格を設定する
 	/// </summary>
 	private void SetBuyQuestion(BuyType _buyType)
 	{
@@ -54,19 +54,19 @@ public class MBuyQuestion : MonoBehaviour
 		{
 			case BuyType.Dino:
 				infoText.text = Xml.GetXmlString(Xml.UIElement.BuyDino);
-				price = 20;
+				price = GameConst.PRICE_DINO;
 				break;
 			case BuyType.Story:
 				infoText.text = Xml.GetXmlString(Xml.UIElement.BuyStory);
-				price = 10;
+				price = GameConst.PRICE_STORY;
 				break;
 			case BuyType.Motion:
 				infoText.text = Xml.GetXmlString(Xml.UIElement.BuyMotion);
-				price = 6;
+				price = GameConst.PRICE_MOTION;
 				break;
 			case BuyType.Skin:
 				infoText.text = Xml.GetXmlString(Xml.UIElement.BuySkin);
-				price = 10;
+				price = GameConst.PRICE_SKIN;
 				break;
 		}
 		priceText.text = Xml.GetXmlString(Xml.ResourceElement.Price) + " : ";

@@ -60,47 +60,47 @@ public class MInfoStat : MonoBehaviour
 
     string GetRank(int _level)
     {
-        if (_level < 10)
+        if (_level < GameConst.UN_RANK)
         {
             return "-";
         }
 
-        else if (_level < 15)
+        else if (_level < GameConst.F_RANK)
         {
             return "F";
         }
 
-        else if (_level < 20)
+        else if (_level < GameConst.E_RANK)
         {
             return "E";
         }
 
-        else if (_level < 25)
+        else if (_level < GameConst.D_RANK)
         {
             return "D";
         }
 
-        else if (_level < 30)
+        else if (_level < GameConst.C_RANK)
         {
             return "C";
         }
 
-        else if (_level < 35)
+        else if (_level < GameConst.B_RANK)
         {
             return "B";
         }
 
-        else if (_level < 40)
+        else if (_level < GameConst.A_RANK)
         {
             return "A";
         }
 
-        else if (_level < 45)
+        else if (_level < GameConst.S_RANK)
         {
             return "S";
         }
 
-        else if (_level < 50)
+        else if (_level < GameConst.SS_RANK)
         {
             return "SS";
         }

@@ -46,7 +46,7 @@ public class MInfoView : MonoBehaviour
     {
         int level = data[_dinoNum].stat.level;
 
-        if (level >= 100)
+        if (level >= GameConst.MAX_LEVEL)
         {
             levelSlider.maxValue = 10;
             levelSlider.value = 10;

@@ -81,7 +81,7 @@ public sealed class Option : MonoBehaviour
         {
             if (optionGameObejct == null)
             {
-                GameObject obj = Resources.Load<GameObject>("Option/Option");
+                GameObject obj = Resources.Load<GameObject>(GameConst.PATH_UI_OPTION);
                 optionGameObejct = Instantiate(
                     obj, GameObject.Find("Canvas").transform
                  );
@@ -161,8 +161,8 @@ public sealed class Option : MonoBehaviour
     void CheckActiveButton()
     {
         string name = SceneManager.GetActiveScene().name;
-        saveObject.SetActive(name == "Main");
-        surrenderObject.SetActive(name == "InGame");
+        saveObject.SetActive(name == GameConst.MAIN);
+        surrenderObject.SetActive(name == GameConst.IN_GAME);
     }
 
     #region Game Service Functions
