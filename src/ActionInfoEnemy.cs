@@ -22,9 +22,8 @@ public class ActionInfoEnemy : MonoBehaviour
 
     public void SetRandom()
     {
-        var _random = Random.Range(0, 3);
-        randomActionNum = _random;
-        switch (_random)
+        randomActionNum = Random.Range(0, 3);
+        switch (randomActionNum)
         {
             case 0:
                 randomAction = GameEnum.Action.Attack;
@@ -75,8 +74,6 @@ public class ActionInfoEnemy : MonoBehaviour
                 break;
         }
 
-        var percent = AIFunction.GetPercent();
-
-        percentText.text = percent[randomActionNum].ToString() + "%";
+        percentText.text = AIFunction.GetPercent()[randomActionNum].ToString() + "%";
     }
 }

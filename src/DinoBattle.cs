@@ -123,8 +123,7 @@ public class DinoBattle : MonoBehaviour
 
     for (int i = 0; i < lockObject.Length; i++)
     {
-      var lockState = i > unlock ? true : false;
-      lockObject[i].SetActive(lockState);
+      lockObject[i].SetActive(i > unlock);
     }
   }
   private void NextScene()

@@ -11,8 +11,7 @@ public class DinoBattleFunction
     var battleSelectType = DataManager.GetBool(DataManager.boolData.BattleSelectType);
     if (battleSelectType)
     {
-      var battleSelectNum = DataManager.LoadIntData(DataManager.intData.BattleSelectNumber);
-      return battleSelectNum;
+      return DataManager.LoadIntData(DataManager.intData.BattleSelectNumber);
     }
 
     Players players = Singleton<Players>.singleton;

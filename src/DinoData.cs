@@ -157,9 +157,7 @@ public sealed class DinoData
                 while(exp >= _needExp)
                 {
                     exp -= _needExp;
-                    bool levelUp = LevelUp(1);
-
-                    if(!levelUp)
+                    if(!LevelUp(1))
                     {
                         break;
                     }

@@ -33,42 +33,42 @@ public class DoubleList : MonoBehaviour
 
         #region ICollection implementation
         public T this[int key] { get => inner[key]; set => inner[key] = value; }
-        public int Count => ((ICollection<T>)inner).Count;
+        public int Count => inner.Count;
         public bool IsReadOnly => ((ICollection<T>)inner).IsReadOnly;
 
         public void Add(T item)
         {
-            ((ICollection<T>)inner).Add(item);
+            inner.Add(item);
         }
 
         public void Clear()
         {
-            ((ICollection<T>)inner).Clear();
+            inner.Clear();
         }
 
         public bool Contains(T item)
         {
-            return ((ICollection<T>)inner).Contains(item);
+            return inner.Contains(item);
         }
 
         public void CopyTo(T[] array, int arrayIndex)
         {
-            ((ICollection<T>)inner).CopyTo(array, arrayIndex);
+            inner.CopyTo(array, arrayIndex);
         }
 
         public IEnumerator<T> GetEnumerator()
         {
-            return ((ICollection<T>)inner).GetEnumerator();
+            return inner.GetEnumerator();
         }
 
         public bool Remove(T item)
         {
-            return ((ICollection<T>)inner).Remove(item);
+            return inner.Remove(item);
         }
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return ((ICollection<T>)inner).GetEnumerator();
+            return inner.GetEnumerator();
         }
         #endregion
     }

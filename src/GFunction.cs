@@ -25,8 +25,7 @@ public class GFunction : MonoBehaviour
 
     private T Clone<T>( T source )
     {
-        string str = JsonUtility.ToJson(source);
-        return JsonUtility.FromJson<T>(str);
+        return JsonUtility.FromJson<T>(JsonUtility.ToJson(source));
     }
 
     public List<int> GetGachaItem()

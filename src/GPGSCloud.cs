@@ -205,8 +205,7 @@ public class GPGSCloud : MonoBehaviour
         {
             Singleton<GameData>.singleton.Save();
 
-            DataContainer record = new DataContainer();
-            byte[] bytes = ToBytes(record);
+            byte[] bytes = ToBytes(new DataContainer());
 
             PlayGamesPlatform.Instance.SavedGame.CommitUpdate(game, update, bytes, GameDataSave);
         }
@@ -295,8 +294,7 @@ public class GPGSCloud : MonoBehaviour
 #region UnityFunction
     static T Clone<T>(T source)
     {
-        string serialize = JsonUtility.ToJson(source);
-        return JsonUtility.FromJson<T>(serialize);
+        return JsonUtility.FromJson<T>(JsonUtility.ToJson(source));
     }
     static byte[] ToBytes(DataContainer _gameData)
     {

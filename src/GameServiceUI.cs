@@ -333,7 +333,7 @@ public class GameServiceUI : MonoBehaviour
                 this.classIcon.sprite = this.classSprites[i - 1];
                 this.expText.text = Xml.GetXmlString(Xml.UIElement.TotalSumLevel) + " (" + total + "/" + exp + ")";
                 this.expSlider.maxValue = exp;
-                this.expSlider.value = (float)total / (float)exp * exp;
+                this.expSlider.value = (float)total / exp * exp;
                 break;
             }
             else

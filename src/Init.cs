@@ -12,14 +12,13 @@ public sealed class Init : Singleton<Init> {
     }
     private void Init_Language() {
         if (DataManager.CheckingData("INT_" + DataManager.intData.Language)) {
-            int language = DataManager.LoadIntData(DataManager.intData.Language, 0);
-            LanguageUtil.Language = (SystemLanguage)language;
+            LanguageUtil.Language = (SystemLanguage)DataManager.LoadIntData(DataManager.intData.Language, 0);
         }
     }
     private void Init_Sound() {
-        bool sound = DataManager.GetBool(DataManager.boolData.Option_Sound);
-        Singleton<SoundManager>.singleton.BGMMute(sound);
-        Singleton<SoundManager>.singleton.SEMute(sound);
+        bool mute = DataManager.GetBool(DataManager.boolData.Option_Sound);
+        Singleton<SoundManager>.singleton.BGMMute(mute);
+        Singleton<SoundManager>.singleton.SEMute(mute);
     }
     private void Init_Number() {
         var dinoNumbers = new List<int>(DinoSetting.setting.Keys);

@@ -24,7 +24,7 @@ public class MInfoCollect : MonoBehaviour
 		};
 		// -- マジックナンバー
 		collectText.text = Xml.GetXmlString(Xml.UIElement.Collect) + "\n"
-			+ countInfo[0] + "/" + countInfo[1] + " (" + Mathf.RoundToInt(((float)countInfo[0] / (float)countInfo[1])*100f) + "%)";
+			+ countInfo[0] + "/" + countInfo[1] + " (" + Mathf.RoundToInt(((float)countInfo[0] / countInfo[1])*100f) + "%)";
 
 		if(countInfo[0] >= countInfo[1])
 		{

@@ -20,8 +20,6 @@ public class UITextGradient : BaseMeshEffect
         if (!this.enabled)
             return;
 
-        Rect rect = graphic.rectTransform.rect;
-
         var dir = UIGradientUtils.RotationDir(m_angle);
         var localPositionMatrix = UIGradientUtils.LocalPositionMatrix(new Rect(0, 0, 1, 1), dir);
 

@@ -45,19 +45,19 @@ public sealed class Xml : MonoBehaviour
         document.LoadXml(asset.text);
         
         Root = document[XmlRoot];
-        System = (XmlElement)Root["System"];
-        GameService = (XmlElement)Root["GameService"];
-        DinoUI = (XmlElement)Root["DinoUI"];
-        Resource = (XmlElement)Root["Resource"];
-        Group = (XmlElement)Root["Group"];
-        DinoName = (XmlElement)Root["DinoName"];
-        DinoStory = (XmlElement)Root["DinoStory"];
-        DinoSkinName1 = (XmlElement)Root["DinoSkinName1"];
-        DinoSkinName2 = (XmlElement)Root["DinoSkinName2"];
-        DinoSkinName3 = (XmlElement)Root["DinoSkinName3"];
+        System = Root["System"];
+        GameService = Root["GameService"];
+        DinoUI = Root["DinoUI"];
+        Resource = Root["Resource"];
+        Group = Root["Group"];
+        DinoName = Root["DinoName"];
+        DinoStory = Root["DinoStory"];
+        DinoSkinName1 = Root["DinoSkinName1"];
+        DinoSkinName2 = Root["DinoSkinName2"];
+        DinoSkinName3 = Root["DinoSkinName3"];
 
-        UI = (XmlElement)Root["UI"];
-        Battle = (XmlElement)Root["Battle"];
+        UI = Root["UI"];
+        Battle = Root["Battle"];
     }
 
     public static string GetXmlString(ref XmlElement _parent, string _child)
