@@ -51,7 +51,7 @@ public sealed class DinoData
 
     public void DataReset()
     {
-        int challengeCount = 0;
+        int starterCount = 0;
 
         foreach(KeyValuePair<int, Dino> keyValue in data)
         {
@@ -63,9 +63,9 @@ public sealed class DinoData
             keyValue.Value.unlock = new Unlock();
             keyValue.Value.stat = new Stat();
 
-            if(challengeCount < 3)
+            if(starterCount < 3)
             {
-                challengeCount++;
+                starterCount++;
                 keyValue.Value.unlock.dino = true;
             }
         }

@@ -4,14 +4,11 @@
  * The payment and purchase events are logged by IAPManager when a purchase brings its coins.
  */
 using System;
-using System.Threading.Tasks;
 using UnityEngine;
 using Firebase;
 using Firebase.Analytics;
 
 public class FireBaseAnalytics : Singleton<FireBaseAnalytics> {
-    static Action<Task<DependencyStatus>> aat;
-
     private void Start() {
         // The continuation runs when the asynchronous check completes, not during Start itself, so
         // task.Result is already available.

@@ -32,22 +32,22 @@ public class GFunction : MonoBehaviour
     {
         copyData = Clone( Singleton<GameData>.singleton.DinoData ).data;
 
-        int         select1       = GameMath.GetRandomInt( GameConst.ITEM_DINO_SKIN_PERCENT );
-        int         select2       = GameMath.GetRandomInt( GameConst.DINO_SKIN_PERCENT      );
-        int         select3       = GameMath.GetRandomInt( GameConst.ITEM_DONO_PERCENT      );
-        int         select4       = GameMath.GetRandomInt( GameConst.ITEM_SKIN_PERCENT      );
+        int         itemDinoSkin  = GameMath.GetRandomInt( GameConst.ITEM_DINO_SKIN_PERCENT );
+        int         dinoSkin      = GameMath.GetRandomInt( GameConst.DINO_SKIN_PERCENT      );
+        int         itemDino      = GameMath.GetRandomInt( GameConst.ITEM_DONO_PERCENT      );
+        int         itemSkin      = GameMath.GetRandomInt( GameConst.ITEM_SKIN_PERCENT      );
 
         List<int>   item          = GetRandomItem();
         List<int>   dino          = GetRandomDino();
         List<int>   skin          = GetRandomSkin();
 
-        switch ( select1 )
+        switch ( itemDinoSkin )
         {
             case 0:
 
                 if ( item != null )                return item;
 
-                switch ( select2 )
+                switch ( dinoSkin )
                 {
                     case 0:
 
@@ -65,7 +65,7 @@ public class GFunction : MonoBehaviour
 
                 if ( dino != null )                return dino;
 
-                switch ( select4 )
+                switch ( itemSkin )
                 {
                     case 0:
 
@@ -83,7 +83,7 @@ public class GFunction : MonoBehaviour
 
                 if ( skin != null )                return skin;
 
-                switch ( select3 )
+                switch ( itemDino )
                 {
                     case 0:
 
@@ -136,18 +136,18 @@ public class GFunction : MonoBehaviour
 
         for ( int i = 0; i < 11; i++ )
         {
-            int       select1    = GameMath.GetRandomInt( GameConst.ITEM_DINO_SKIN_PERCENT );
-            int       select2    = GameMath.GetRandomInt( GameConst.DINO_SKIN_PERCENT      );
-            int       select3    = GameMath.GetRandomInt( GameConst.ITEM_DONO_PERCENT      );
-            int       select4    = GameMath.GetRandomInt( GameConst.ITEM_SKIN_PERCENT      );
+            int       itemDinoSkin = GameMath.GetRandomInt( GameConst.ITEM_DINO_SKIN_PERCENT );
+            int       dinoSkin     = GameMath.GetRandomInt( GameConst.DINO_SKIN_PERCENT      );
+            int       itemDino     = GameMath.GetRandomInt( GameConst.ITEM_DONO_PERCENT      );
+            int       itemSkin     = GameMath.GetRandomInt( GameConst.ITEM_SKIN_PERCENT      );
 
-            switch ( select1 )
+            switch ( itemDinoSkin )
             {
                 case 0:
                     
                     if ( AddItem() ) continue;
 
-                    switch ( select2 )
+                    switch ( dinoSkin )
                     {
                         case 0:
 
@@ -167,7 +167,7 @@ public class GFunction : MonoBehaviour
 
                     if ( AddDino() ) continue;
 
-                    switch ( select4 )
+                    switch ( itemSkin )
                     {
                         case 0:
 
@@ -187,7 +187,7 @@ public class GFunction : MonoBehaviour
 
                     if ( AddSkin() ) continue;
 
-                    switch ( select3 )
+                    switch ( itemDino )
                     {
                         case 0:
 
@@ -211,16 +211,16 @@ public class GFunction : MonoBehaviour
     {
         if ( itemList.Count != 0)
         {
-            int num       = Random.Range(0, itemList.Count);
-            int dinoNum   = itemList[ num ][1];
-            int skinNum   = itemList[ num ][2];
-            int motionNum = itemList[ num ][3];
+            int index       = Random.Range(0, itemList.Count);
+            int dinoNum   = itemList[ index ][1];
+            int skinNum   = itemList[ index ][2];
+            int motionNum = itemList[ index ][3];
 
-            gachaList.Add( itemList[ num ] );
-            if ( itemList[ num ][0] == 1 )                                         copyData[ dinoNum ].unlock.story = true;
+            gachaList.Add( itemList[ index ] );
+            if ( itemList[ index ][0] == 1 )                                         copyData[ dinoNum ].unlock.story = true;
             else if ( copyData[ dinoNum ].unlock.motion[ skinNum ][ motionNum ] )  copyData[ dinoNum ].stat.ExpUp(GameConst.OVERLAP_ITEM_EXP);
             else                                                                   copyData[ dinoNum ].unlock.motion[ skinNum ][ motionNum ] = true;
-            itemList.RemoveAt( num );
+            itemList.RemoveAt( index );
             return true;
         }
         return false;
@@ -230,16 +230,16 @@ public class GFunction : MonoBehaviour
     {
         if ( dinoList.Count != 0)
         {
-            int num       = Random.Range(0, dinoList.Count);
-            int dinoNum   = dinoList[ num ][1];
+            int index       = Random.Range(0, dinoList.Count);
+            int dinoNum   = dinoList[ index ][1];
 
-            gachaList.Add( dinoList[ num ] );
+            gachaList.Add( dinoList[ index ] );
             if ( copyData[ dinoNum ].unlock.dino )  copyData[ dinoNum ].stat.ExpUp(GameConst.OVERLAP_DINO_EXP);
             copyData[ dinoNum ].unlock.dino = true;
             itemList = GetItemList();
             skinList = GetSkinList();
 
-            dinoList.RemoveAt( num );
+            dinoList.RemoveAt( index );
             return true;
         }
         return false;
@@ -249,17 +249,17 @@ public class GFunction : MonoBehaviour
     {
         if ( skinList.Count != 0)
         {
-            int num     = Random.Range( 0, skinList.Count );
-            int dinoNum = skinList[ num ][1];
-            int skinNum = skinList[ num ][2];
+            int index     = Random.Range( 0, skinList.Count );
+            int dinoNum = skinList[ index ][1];
+            int skinNum = skinList[ index ][2];
 
-            gachaList.Add( skinList[ num ] );
+            gachaList.Add( skinList[ index ] );
             if ( copyData[ dinoNum ].unlock.skin[ skinNum ] )  copyData[ dinoNum ].stat.ExpUp(GameConst.OVERLAP_SKIN_EXP);
             copyData[ dinoNum ].unlock.skin[ skinNum ] = true;
             itemList = GetItemList();
             dinoList = GetDinoList();
 
-            skinList.RemoveAt( num );
+            skinList.RemoveAt( index );
             return true;
         }
         return false;

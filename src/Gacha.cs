@@ -90,8 +90,8 @@ public class Gacha : MonoBehaviour
 
             buttons._ClickSound();
 
-            List<List<int>> gachaItem = gFunction.GetGachaItemList();
-            gAnimation.PlayGachaContinueAnimation(gachaItem);
+            List<List<int>> gachaItems = gFunction.GetGachaItemList();
+            gAnimation.PlayGachaContinueAnimation(gachaItems);
         }
         else
         {

@@ -34,35 +34,35 @@ public class GameCheat : MonoBehaviour {
         Singleton<GameData>.singleton.SystemData.RewardTime = System.DateTime.Now + new System.TimeSpan(0, -29, -55);
     }
     public void _Cheat_Unlock() {
-        foreach (var number in setting) {
-            var unlock = data[number.Key].unlock;
+        foreach (var pair in setting) {
+            var unlock = data[pair.Key].unlock;
 
             // 공룡 해금
             unlock.dino = true;
             unlock.story = true;
-            for (int i = 0; i < number.Value.motion.skin.Count; i++) {
+            for (int i = 0; i < pair.Value.motion.skin.Count; i++) {
                 // 스킨
-                if (number.Value.motion.skin[i]) {
+                if (pair.Value.motion.skin[i]) {
                     unlock.skin[i] = true;
                 }
 
                 // 공격
                 for (int j = 0; j < 3; j++) {
-                    if (number.Value.motion.attack[i][j]) {
+                    if (pair.Value.motion.attack[i][j]) {
                         unlock.motion[i][j] = true;
                     }
                 }
 
                 // 스매시
                 for (int j = 0; j < 2; j++) {
-                    if (number.Value.motion.smash[i][j]) {
+                    if (pair.Value.motion.smash[i][j]) {
                         unlock.motion[i][j + 3] = true;
                     }
                 }
 
                 // 방어
                 for (int j = 0; j < 2; j++) {
-                    if (number.Value.motion.defence[i][j]) {
+                    if (pair.Value.motion.defence[i][j]) {
                         unlock.motion[i][j + 5] = true;
                     }
                 }
@@ -80,8 +80,8 @@ public class GameCheat : MonoBehaviour {
         Singleton<GameData>.singleton.SystemData.RewardTime = System.DateTime.MinValue;
     }
     public void _Cheat_AIActionView() {
-        bool attackView = !DataManager.GetBool(DataManager.boolData.EnemyActionCheat);
-        DataManager.SetBool(DataManager.boolData.EnemyActionCheat, attackView);
+        bool actionView = !DataManager.GetBool(DataManager.boolData.EnemyActionCheat);
+        DataManager.SetBool(DataManager.boolData.EnemyActionCheat, actionView);
         UpdateCheatUI();
     }
     public void _Cheat_PlayerDamage() {
@@ -90,8 +90,8 @@ public class GameCheat : MonoBehaviour {
         UpdateCheatUI();
     }
     public void _Cheat_EnemyDamage() {
-        bool monsterDamage = !DataManager.GetBool(DataManager.boolData.EnemyDamageCheat);
-        DataManager.SetBool(DataManager.boolData.EnemyDamageCheat, monsterDamage);
+        bool enemyDamage = !DataManager.GetBool(DataManager.boolData.EnemyDamageCheat);
+        DataManager.SetBool(DataManager.boolData.EnemyDamageCheat, enemyDamage);
         UpdateCheatUI();
     }
     public void _Cheat_LevelUp(int _level) {

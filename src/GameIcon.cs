@@ -162,14 +162,14 @@ public class GameIcon : MonoBehaviour
     private IEnumerator IEPlayDrawEffect()
     {
         var wait = new WaitForFixedUpdate();
-        Vector2 down = new Vector2(12, 0);
+        Vector2 shake = new Vector2(12, 0);
 
         for (int i = 0; i < 6; i++)
         {
-            iconRect[0].anchoredPosition += down;
-            iconRect[1].anchoredPosition += down;
+            iconRect[0].anchoredPosition += shake;
+            iconRect[1].anchoredPosition += shake;
             yield return new WaitForSeconds(Time.deltaTime);
-            down *= -1;
+            shake *= -1;
         }
 
         yield return wait;

@@ -30,22 +30,22 @@ public class GameResultFunction : MonoBehaviour {
 
         dice = new int[4];
 
-        float[] DICE_POINT_to_N_PERCENT
+        float[] normalPercent
             = new List<float>(GameConst.DICE_POINT_PERCENT).GetRange(0, dicePoinMax).ToArray();
-        float[] DICE_POINT_1_N_PERCENT
+        float[] afterOnePercent
             = new List<float>(GameConst.DICE_POINT_1_PERCENT).GetRange(0, dicePoinMax).ToArray();
-        float[] DICE_POINT_6_N_PERCENT
+        float[] afterSixPercent
             = new List<float>(GameConst.DICE_POINT_6_PERCENT).GetRange(0, dicePoinMax).ToArray();
 
-        float[] dicePercent = DICE_POINT_to_N_PERCENT;
+        float[] dicePercent = normalPercent;
         for (int index = 0; index < dice.Length; index++) {
             dice[index] = GameMath.GetRandomInt(dicePercent) + 1;
             if (dice[index] == 1) {
-                dicePercent = DICE_POINT_1_N_PERCENT;
+                dicePercent = afterOnePercent;
             } else if (dice[index] == 6) {
-                dicePercent = DICE_POINT_6_N_PERCENT;
+                dicePercent = afterSixPercent;
             } else {
-                dicePercent = DICE_POINT_to_N_PERCENT;
+                dicePercent = normalPercent;
             }
         }
     }

@@ -290,7 +290,7 @@ public class GameServiceUI : MonoBehaviour
         this.clickBlockObject.SetActive(true);
 
         GameService.CloudSave(
-            (GPGSCloud.CallbackState success) =>
+            (GPGSCloud.CallbackState state) =>
             {
                 this.clickBlockObject.SetActive(false);
 
@@ -299,7 +299,7 @@ public class GameServiceUI : MonoBehaviour
                     LoadingAnimation.instance.Stop();
                 }
 
-                switch (success)
+                switch (state)
                 {
                     case GPGSCloud.CallbackState.SaveSuccess:
                         Alert.instance.Execute(Xml.GetXmlString(Xml.GameServiceElement.SuccessSave));

@@ -104,7 +104,7 @@ public class InfoContainer : MonoBehaviour {
     private IEnumerator IEPlayBrushAnimation (bool _reverse)
     {
         WaitForFixedUpdate wait = new WaitForFixedUpdate();
-        int reverse = _reverse ? -1 : 1;
+        int direction = _reverse ? -1 : 1;
 
         // A forward wipe starts enlarged at 1.2 and shrinks by 0.04 per step while filling, while
         // a reverse wipe stays at scale 1.
@@ -121,7 +121,7 @@ public class InfoContainer : MonoBehaviour {
         {
             // Brush 1 changes by 0.1 per step, about ten fixed updates. Brush 2 starts only after
             // it finishes and changes by 0.2 per step, about five.
-            brushImage1.fillAmount += 0.1f * reverse;
+            brushImage1.fillAmount += 0.1f * direction;
             if (_reverse)
             {
                 if (brushImage1.fillAmount <= 0)
@@ -129,7 +129,7 @@ public class InfoContainer : MonoBehaviour {
             }
             else
             {
-                brushImage1.transform.localScale -= new Vector3(0.04f * reverse, 0.04f * reverse);
+                brushImage1.transform.localScale -= new Vector3(0.04f * direction, 0.04f * direction);
                 if (brushImage1.fillAmount >= 1)
                     break;
             }
@@ -137,7 +137,7 @@ public class InfoContainer : MonoBehaviour {
         }
         while (true)
         {
-            brushImage2.fillAmount += 0.2f * reverse;
+            brushImage2.fillAmount += 0.2f * direction;
             if (_reverse)
             {
 				if (brushImage2.fillAmount <= 0) {
@@ -145,7 +145,7 @@ public class InfoContainer : MonoBehaviour {
 				}
             }else
             {
-                brushImage2.transform.localScale -= new Vector3(0.04f * reverse, 0.04f * reverse);
+                brushImage2.transform.localScale -= new Vector3(0.04f * direction, 0.04f * direction);
 				if (brushImage2.fillAmount >= 1) {
 					break;
 				}

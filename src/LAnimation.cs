@@ -197,11 +197,11 @@ public class LAnimation : MonoBehaviour
         }
     }
 
-    private void PlayPartciles(int _isRare)
+    private void PlayPartciles(int _exp)
     {
         ParticleSystem.MainModule m = sprayParticle.main;
         
-        switch( _isRare )
+        switch( _exp )
         {
             case 1:
                 Color blue = new Color32( 150, 188, 255, 255 );
@@ -215,14 +215,14 @@ public class LAnimation : MonoBehaviour
             break;
 
             case 2:
-                Color red = new Color32( 255, 255, 150, 255 );
-                m.startColor = red;
+                Color yellow = new Color32( 255, 255, 150, 255 );
+                m.startColor = yellow;
 
                 m = lightParticle.main;
-                m.startColor = red;
+                m.startColor = yellow;
 
                 m = floorParticle.main;
-                m.startColor = red;
+                m.startColor = yellow;
             break;
         }
 

@@ -29,11 +29,11 @@ public class LoadingScene01Animation : MonoBehaviour
 
     void LoadingStart()
     {
-        StartCoroutine(IEAnimation1());
+        StartCoroutine(IEGearSpin());
         StartCoroutine(IELoading());
     }
 
-    IEnumerator IEAnimation1()
+    IEnumerator IEGearSpin()
     {
         while (true)
         {

@@ -10,14 +10,14 @@ using UnityEngine.SceneManagement;
 
 public class LoadingScene02Animation : MonoBehaviour
 {
-    Vector2 position1;                                          // 변경전 position
-    Vector2 position2;                                          // 변경전 position
+    Vector2 door1Start;                                         // 변경전 position
+    Vector2 door2Start;                                         // 변경전 position
 
     public RectTransform door1;                                 // 변경할 RectTransform
     public RectTransform door2;                                 // 변경할 RectTransform
     public GameObject gear;
 
-    private Coroutine animation2;
+    private Coroutine gearAnimation;
 
     private float speed = 0.02f;
     private float zSpeed = -1.5f;
@@ -38,28 +38,28 @@ public class LoadingScene02Animation : MonoBehaviour
     {
         // Capturing the scene-set positions here lets the reopening slide return each door exactly
         // to where it started.
-        position1 = door1.anchoredPosition;
-        position2 = door2.anchoredPosition;
-        StartCoroutine(IEAnimation1(true));
+        door1Start = door1.anchoredPosition;
+        door2Start = door2.anchoredPosition;
+        StartCoroutine(IEDoorSlide(true));
     }
 
-    IEnumerator IEAnimation1(bool _direction)
+    IEnumerator IEDoorSlide(bool _close)
     {
         float time = 0f;
 
         while (true)
         {
-            if (_direction)
+            if (_close)
             {
                 // With time between 0 and 1, Lerp moves each door from its start position toward
                 // the origin of its anchors.
-                door1.anchoredPosition = Vector2.Lerp(position1, Vector2.zero, time);
-                door2.anchoredPosition = Vector2.Lerp(position2, Vector2.zero, time);
+                door1.anchoredPosition = Vector2.Lerp(door1Start, Vector2.zero, time);
+                door2.anchoredPosition = Vector2.Lerp(door2Start, Vector2.zero, time);
             }
             else
             {
-                door1.anchoredPosition = Vector2.Lerp(Vector2.zero, position1, time);
-                door2.anchoredPosition = Vector2.Lerp(Vector2.zero, position2, time);
+                door1.anchoredPosition = Vector2.Lerp(Vector2.zero, door1Start, time);
+                door2.anchoredPosition = Vector2.Lerp(Vector2.zero, door2Start, time);
             }
             // A step of 0.02 per frame gives about 50 frames per slide, so the duration depends on
             // frame rate. The last frame drawn uses a time of about 0.98.
@@ -70,9 +70,9 @@ public class LoadingScene02Animation : MonoBehaviour
             {
                 // Only the closing pass starts the gear and the loading, and the opening pass ends
                 // by destroying the overlay.
-                if (_direction)
+                if (_close)
                 {
-                    animation2 = StartCoroutine(IEAnimation2());
+                    gearAnimation = StartCoroutine(IEGearSpin());
                     StartCoroutine(IELoading());
                 }
                 else
@@ -84,7 +84,7 @@ public class LoadingScene02Animation : MonoBehaviour
         }
     }
 
-    IEnumerator IEAnimation2()
+    IEnumerator IEGearSpin()
     {
         while (true)
         {
@@ -113,14 +113,14 @@ public class LoadingScene02Animation : MonoBehaviour
         }
 
 
-        // animation2 was assigned just before this coroutine was started, so it holds the running
+        // gearAnimation was assigned just before this coroutine was started, so it holds the running
         // gear coroutine.
-        StopCoroutine(animation2);
+        StopCoroutine(gearAnimation);
 
         yield return new WaitForSecondsRealtime(0.5f);
 
         // Waits until the doors have slid fully back out before going on.
-        yield return StartCoroutine(IEAnimation1(false));
+        yield return StartCoroutine(IEDoorSlide(false));
 
         UIObejctDeepManager.SetFunctionLoading(true);
     }

@@ -94,11 +94,11 @@ public class MDropdown : MonoBehaviour
 		}
 		else
 		{
-			foreach(var i in DinoSetting.setting)
+			foreach(var pair in DinoSetting.setting)
 			{
-				if (i.Value.group == dorpGroup)
+				if (pair.Value.group == dorpGroup)
 				{
-					list.Add(i.Value.index);
+					list.Add(pair.Value.index);
 				}
 			}
 		}

@@ -72,20 +72,20 @@ public class MInfoSpine : MonoBehaviour
 
     IEnumerator IEChageScale(float _scale)
     {
-        Vector2 targetScale = spinePosition.localScale;
-        float direction = _scale - targetScale.x > 0 ? 1 : -1;
+        Vector2 currentScale = spinePosition.localScale;
+        float direction = _scale - currentScale.x > 0 ? 1 : -1;
         float speed = 0.02f * direction;
 
         while (true)
         {
-            if (Mathf.Abs(targetScale.x - _scale) <= 0.05f)
+            if (Mathf.Abs(currentScale.x - _scale) <= 0.05f)
             {
                 yield break;
             }
 
-            targetScale += new Vector2(speed, speed);
+            currentScale += new Vector2(speed, speed);
 
-            spinePosition.localScale = targetScale;
+            spinePosition.localScale = currentScale;
 
             yield return null;
         }

@@ -160,9 +160,9 @@ public sealed class Option : MonoBehaviour
     /// </summary>
     void CheckActiveButton()
     {
-        string name = SceneManager.GetActiveScene().name;
-        saveObject.SetActive(name == GameConst.MAIN);
-        surrenderObject.SetActive(name == GameConst.IN_GAME);
+        string sceneName = SceneManager.GetActiveScene().name;
+        saveObject.SetActive(sceneName == GameConst.MAIN);
+        surrenderObject.SetActive(sceneName == GameConst.IN_GAME);
     }
 
     #region Game Service Functions
@@ -195,11 +195,11 @@ public sealed class Option : MonoBehaviour
                 UIObejctDeepManager.SetFunctionOption(false);
                 clickBlockObject.SetActive(true);
                 Coroutine animation = PlayAnimation();
-                GameService.CloudSave(success =>
+                GameService.CloudSave(state =>
                 {
                     // A state not listed here shows no message, but the input is still unlocked
                     // and the animation stopped below.
-                    switch (success)
+                    switch (state)
                     {
                         case GPGSCloud.CallbackState.SaveSuccess: OptionAlertExecute(Xml.GetXmlString(Xml.GameServiceElement.SuccessSave)); break;
                         case GPGSCloud.CallbackState.SaveFail: OptionAlertExecute(Xml.GetXmlString(Xml.GameServiceElement.FailSave)); break;
@@ -308,9 +308,9 @@ public sealed class Option : MonoBehaviour
     {
         // The value returned by BGMMute is what gets saved as Option_Sound, and the sound effects
         // are switched by the same click.
-        bool data = SoundManager.singleton.BGMMute();
+        bool mute = SoundManager.singleton.BGMMute();
         SoundManager.singleton.SEMute();
-        DataManager.SetBool(DataManager.boolData.Option_Sound, data);
+        DataManager.SetBool(DataManager.boolData.Option_Sound, mute);
 
         ButtonSet();
     }
@@ -348,11 +348,11 @@ public sealed class Option : MonoBehaviour
     void ButtonSet()
     {
 
-        bool BGM = SoundManager.singleton.IsBGMMute();
+        bool mute = SoundManager.singleton.IsBGMMute();
 
         // A muted state is shown with the sound icon at half opacity, and full opacity means sound
         // is on.
-        if (BGM) { SoundImage.color = new Color(1f, 1f, 1f, 0.5f); } else { SoundImage.color = new Color(1f, 1f, 1f, 1f); }
+        if (mute) { SoundImage.color = new Color(1f, 1f, 1f, 0.5f); } else { SoundImage.color = new Color(1f, 1f, 1f, 1f); }
 
     }
 

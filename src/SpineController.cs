@@ -244,13 +244,13 @@ public sealed class SpineController : MonoBehaviour
 
     void SpineSoundEvent(Spine.TrackEntry trackEntry, Spine.Event e)
     {
-        string name = e.Data.Name;
+        string eventName = e.Data.Name;
         string[] names = Enum.GetNames(typeof(Events));
         for(int i = 0; i < names.Length; i++)
         {
-            if(names[i] == name)
+            if(names[i] == eventName)
             {
-                Singleton<SoundManager>.singleton.SEPlay(DinoSound.sound[name]);
+                Singleton<SoundManager>.singleton.SEPlay(DinoSound.sound[eventName]);
                 break;
             }
         }
@@ -333,26 +333,26 @@ public sealed class SpineController : MonoBehaviour
         if (isSprite)
         {
             anim.skeleton.FlipX = !anim.skeleton.FlipX;
-            var temp = anim.gameObject.transform.localPosition;
-            anim.gameObject.transform.localPosition = new Vector3(temp.x * (-1), temp.y, temp.z);
+            var position = anim.gameObject.transform.localPosition;
+            anim.gameObject.transform.localPosition = new Vector3(position.x * (-1), position.y, position.z);
         }
         else
         {
             graphic.Skeleton.FlipX = !graphic.Skeleton.FlipX;
-            var temp = graphic.gameObject.transform.localPosition;
-            graphic.gameObject.transform.localPosition = new Vector3(temp.x * (-1), temp.y, temp.z);
+            var position = graphic.gameObject.transform.localPosition;
+            graphic.gameObject.transform.localPosition = new Vector3(position.x * (-1), position.y, position.z);
         }
     }
 
-    public float GetCurrentMotionTime(float temp = 0.0f)
+    public float GetCurrentMotionTime(float extraTime = 0.0f)
     {
         if (isSprite)
         {
-            return anim.state.GetCurrent(0).Animation.Duration + temp;
+            return anim.state.GetCurrent(0).Animation.Duration + extraTime;
         }
         else
         {
-            return graphic.AnimationState.GetCurrent(0).Animation.Duration + temp;
+            return graphic.AnimationState.GetCurrent(0).Animation.Duration + extraTime;
         }
     }
 
@@ -381,7 +381,7 @@ public sealed class SpineController : MonoBehaviour
         meshRender.sortingOrder = _Layer;
     }
 
-    bool GetSkin(Skin _skin)
+    bool HasSkin(Skin _skin)
     {
         if (isSprite)
         {
@@ -406,7 +406,7 @@ public sealed class SpineController : MonoBehaviour
         {
             if (_skin != Skin.none)
             {
-                if (GetSkin(_skin))
+                if (HasSkin(_skin))
                 {
                     anim.Skeleton.SetSkin(_skin.ToString());
                 }
@@ -426,7 +426,7 @@ public sealed class SpineController : MonoBehaviour
         {
             if (_skin != Skin.none)
             {
-                if (GetSkin(_skin))
+                if (HasSkin(_skin))
                 {
                     graphic.Skeleton.SetSkin(_skin.ToString());
                 }
