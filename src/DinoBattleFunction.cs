@@ -15,7 +15,7 @@ public class DinoBattleFunction
     }
 
     Players players = Singleton<Players>.singleton;
-    List<int> num = new List<int>();
+    List<int> dinoNumbers = new List<int>();
 
     // 이지 ~ 베리하드일 때
     switch (players.gameAILevel)
@@ -27,20 +27,20 @@ public class DinoBattleFunction
         foreach (var item in DinoSetting.setting)
         {
           if (item.Value.motion.skin[3])
-            num.Add(item.Key);
+            dinoNumbers.Add(item.Key);
         }
         break;
 
       // 익스퍼트 일 때
       case GameEnum.GameAILevel.Expert:
-        num = new List<int>(DinoSetting.setting.Keys);
+        dinoNumbers = new List<int>(DinoSetting.setting.Keys);
         break;
     }
 
     // 내 공룡 번호는 제외합니다.
-    num.Remove(players.PlayerData(GameEnum.Player.Player).dinoNumber);
+    dinoNumbers.Remove(players.PlayerData(GameEnum.Player.Player).dinoNumber);
 
-    return num[Random.Range(0, num.Count)];
+    return dinoNumbers[Random.Range(0, dinoNumbers.Count)];
   }
 
   /// <summary>
@@ -52,9 +52,9 @@ public class DinoBattleFunction
     var dinoNum = GetAIDinoNumber();
     var skinNum = GetAISkin(dinoNum);
 
-    var at = SetMotionNum(GameEnum.Action.Attack, dinoNum, skinNum);
-    var sm = SetMotionNum(GameEnum.Action.Smash, dinoNum, skinNum);
-    var df = SetMotionNum(GameEnum.Action.Defence, dinoNum, skinNum);
+    var at = GetAIMotionNum(GameEnum.Action.Attack, dinoNum, skinNum);
+    var sm = GetAIMotionNum(GameEnum.Action.Smash, dinoNum, skinNum);
+    var df = GetAIMotionNum(GameEnum.Action.Defence, dinoNum, skinNum);
     players.PlayerData(GameEnum.Player.Enemy).dinoNumber = dinoNum;
 
     at += skinNum * 3; sm += skinNum * 3; df += skinNum * 3;
@@ -166,7 +166,7 @@ public class DinoBattleFunction
     return skinNum;
   }
 
-  private static int SetMotionNum(GameEnum.Action motion, int _dinoNum, int _skinNum)
+  private static int GetAIMotionNum(GameEnum.Action motion, int _dinoNum, int _skinNum)
   {
     var setMotion = new List<bool>();
     switch (motion)

@@ -29,8 +29,8 @@ public class DinoBattleSelect : MonoBehaviour
   {
     foreach (var item in DinoSetting.setting)
     {
-      var parent = Instantiate(cardPrefab, cardContentTransform);
-      var script = parent.GetComponent<OpponentCard>();
+      var cardObject = Instantiate(cardPrefab, cardContentTransform);
+      var script = cardObject.GetComponent<OpponentCard>();
       script.index = item.Value.index;
       script.number = item.Key;
       script.battleSelect = this;
@@ -111,7 +111,7 @@ public class DinoBattleSelect : MonoBehaviour
 
   private void EnablePage(int _index)
   {
-    var pageIndex = Mathf.FloorToInt(_index / 16);
+    var pageIndex = Mathf.FloorToInt(_index / GameConst.PAGE_MAX_COUNT);
     sound = false;
     _PageButton(pageIndex);
     sound = true;
@@ -125,8 +125,8 @@ public class DinoBattleSelect : MonoBehaviour
   }
   private void SetPageView(int _pageIndex)
   {
-    var first = _pageIndex * 16;
-    var end = (_pageIndex + 1) * 16;
+    var first = _pageIndex * GameConst.PAGE_MAX_COUNT;
+    var end = (_pageIndex + 1) * GameConst.PAGE_MAX_COUNT;
 
     for (int i = 0; i < cardList.Count; i++)
     {
@@ -148,7 +148,7 @@ public class DinoBattleSelect : MonoBehaviour
 
   private void SetPageButtonImage(int _pageIndex)
   {
-    var maxPage = Mathf.CeilToInt(cardIndexList.Count / 16f);
+    var maxPage = Mathf.CeilToInt(cardIndexList.Count / (float)GameConst.PAGE_MAX_COUNT);
     for (int i = 0; i < 4; i++)
     {
       if (i < maxPage)

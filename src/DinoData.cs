@@ -124,10 +124,10 @@ public sealed class DinoData
             private set { Exp = value; }
         }
 
-        public int attackLevel = 1;
-        public int smashLevel = 1;
-        public int defenceLevel = 1;
-        public int vitalityLevel = 1;
+        public int attackLevel = GameConst.MIN_STAT;
+        public int smashLevel = GameConst.MIN_STAT;
+        public int defenceLevel = GameConst.MIN_STAT;
+        public int vitalityLevel = GameConst.MIN_STAT;
 
         public bool LevelUp(int _value)
         {

@@ -74,8 +74,7 @@ public class GContinueUI : MonoBehaviour
 
     public void _ItemClickButton(int _selectNum)
     {
-        int num = _selectNum;
-        if (currentItemNum != num)
+        if (currentItemNum != _selectNum)
         {
             if (currentItemNum != -1)
             {
@@ -84,14 +83,14 @@ public class GContinueUI : MonoBehaviour
             }
             overlapAlertObject.SetActive(items[_selectNum].overlap);
             items[_selectNum].SetClickButtonImage(true);
-            currentItemNum = num;
+            currentItemNum = _selectNum;
             if (clickSound)
             {
                 buttons._ClickSound();
             }
-            CreateItemSpine(num);
+            CreateItemSpine(_selectNum);
             GachaExecute(itemList[_selectNum]);
-            SetDinoInfo(num);
+            SetDinoInfo(_selectNum);
         }
         else
         {
@@ -114,10 +113,10 @@ public class GContinueUI : MonoBehaviour
         int dinoNum = itemList[_itemNum][1];
         int skinNum = itemList[_itemNum][2];
         int motionNum = itemList[_itemNum][3];
-        int dinoNumber = DinoDataFunction.GetNumberToIndex(dinoNum);
+        int dinoIndex = DinoDataFunction.GetNumberToIndex(dinoNum);
 
-        bool overlap = false;
-        GameObject prefab = publicData.GetDinoUI(dinoNumber, dinoNum, overlap);
+        bool isDoubleRoot = false;
+        GameObject prefab = publicData.GetDinoUI(dinoIndex, dinoNum, isDoubleRoot);
         GameObject instantiateObject = Instantiate(prefab, dinoPostion);
 
         dinoSpine = instantiateObject.GetComponent<DinoSpine>();

@@ -23,7 +23,7 @@ public class GSpine : MonoBehaviour
 
     public void GachaCreate( List<int> _gachaItem )
     {
-        int select    = _gachaItem[ 0 ];
+        int type      = _gachaItem[ 0 ];
         int dinoNum   = _gachaItem[ 1 ];
         int skinNum   = _gachaItem[ 2 ];
         int motionNum = _gachaItem[ 3 ];
@@ -52,13 +52,13 @@ public class GSpine : MonoBehaviour
     public void GachaExecute( List<int> _gachaItem )
     {
         if ( dinoSpine == null || ! dinoSpine.CompareCurrentMotion( SpineController.motion.N_stand ) )  return;
-        int select    = _gachaItem[ 0 ];
+        int type      = _gachaItem[ 0 ];
         int dinoNum   = _gachaItem[ 1 ];
         int skinNum   = _gachaItem[ 2 ];
         int motionNum = _gachaItem[ 3 ];
 
         bool     loop   = false;
-        switch( select )
+        switch( type )
         {
             case 0:
             case 1:

@@ -6,7 +6,6 @@ public class LFunction : MonoBehaviour
 
     public int GetUpExp()
     {
-        int percent = GameMath.GetRandomInt( GameConst.GET_EXP_PERCENT );
-        return percent+1;
+        return GameMath.GetRandomInt( GameConst.GET_EXP_PERCENT ) + 1;
     }
 }

@@ -54,7 +54,7 @@ public class MInfoView : MonoBehaviour
 
         else
         {
-            levelSlider.maxValue = (float)DinoDataFunction.GetLevelToNeedExp(level);
+            levelSlider.maxValue = DinoDataFunction.GetLevelToNeedExp(level);
             levelSlider.value = data[_dinoNum].stat.exp;
         }
 

@@ -130,8 +130,8 @@ public class MStatUp : MonoBehaviour
             Destroy(child.gameObject);
         }
 
-        bool setEnemy = false;
-        GameObject spriteDino = publicData.GetDinoUI(dinoIndex, dinoNum, setEnemy);
+        bool isDoubleRoot = false;
+        GameObject spriteDino = publicData.GetDinoUI(dinoIndex, dinoNum, isDoubleRoot);
         GameObject inGameDino = Instantiate(spriteDino, dinoPostion);
         dinoSpine = inGameDino.GetComponent<DinoSpine>();
 
@@ -279,7 +279,7 @@ public class MStatUp : MonoBehaviour
         // equal the total GetAllStatPoint gives for level - 1, meaning no point has been spent.
         int level = data[dinoNum].stat.level;
 
-        if (level > 1)
+        if (level > GameConst.MIN_LEVEL)
         {
             int allPoint = DinoDataFunction.GetAllStatPoint(level - 1);
             int reamaining = DinoDataFunction.GetReaminingPoint(level, GetStats());
@@ -301,10 +301,10 @@ public class MStatUp : MonoBehaviour
                     EventManager.TriggerEvent(EventManager.Events.UpdateResource);
                     // All four stat levels go back to 1, so the next remaining-point count returns
                     // every spent point.
-                    data[dinoNum].stat.attackLevel = 1;
-                    data[dinoNum].stat.smashLevel = 1;
-                    data[dinoNum].stat.defenceLevel = 1;
-                    data[dinoNum].stat.vitalityLevel = 1;
+                    data[dinoNum].stat.attackLevel = GameConst.MIN_STAT;
+                    data[dinoNum].stat.smashLevel = GameConst.MIN_STAT;
+                    data[dinoNum].stat.defenceLevel = GameConst.MIN_STAT;
+                    data[dinoNum].stat.vitalityLevel = GameConst.MIN_STAT;
                     UpdateStatUI();
                     UpdateFunctionUI();
                     mInfoStat.UpdateStat(dinoNum);

@@ -76,20 +76,20 @@ public class Management : MonoBehaviour
 
 	private void Init()
 	{
-		foreach (var i in setting)
+		foreach (var pair in setting)
 		{
 			GameObject card = Instantiate(cardPrefab, cardContentTransform);
 			DinoCard component = card.GetComponent<DinoCard>();
-			component.index = i.Value.index;
-			component.number = i.Key;
+			component.index = pair.Value.index;
+			component.number = pair.Key;
 			component.selectFunction = DinoCard.SelectFunction.Management;
 			component.management = this;
-			component.SetIllust(publicData.headSprtie[i.Value.index]);
+			component.SetIllust(publicData.headSprtie[pair.Value.index]);
 
 			for (int j = 0; j < GameConst.NEW_UPDATE_DINO_NUMBERS.Length; ++j)
 			{
 				int newUpdateNumber = GameConst.NEW_UPDATE_DINO_NUMBERS[j];
-				if (newUpdateNumber == i.Key)
+				if (newUpdateNumber == pair.Key)
 				{
 					component.newUpdateDino = true;
 					break;
@@ -153,11 +153,11 @@ public class Management : MonoBehaviour
 	{
 		int selectNumber = Singleton<Players>.singleton.PlayerData(GameEnum.Player.Player).dinoNumber;
 		int selectIndex = DinoDataFunction.GetNumberToIndex(selectNumber);
-		foreach (var i in setting)
+		foreach (var pair in setting)
 		{
-			cardList[i.Value.index].playerSelect = (selectIndex == i.Value.index) ? true : false;
-			cardList[i.Value.index].enemySelect = false;
-			cardList[i.Value.index].CardUpdate();
+			cardList[pair.Value.index].playerSelect = selectIndex == pair.Value.index;
+			cardList[pair.Value.index].enemySelect = false;
+			cardList[pair.Value.index].CardUpdate();
 		}
 	}
 
@@ -172,7 +172,7 @@ public class Management : MonoBehaviour
 
 	private void EnablePage(int _index)
 	{
-		int pageIndex = Mathf.FloorToInt(_index / 16);
+		int pageIndex = Mathf.FloorToInt(_index / GameConst.PAGE_MAX_COUNT);
 		_PageButton(pageIndex);
 	}
 
@@ -185,8 +185,8 @@ public class Management : MonoBehaviour
 
 	private void SetPageView(int _pageIndex)
 	{
-		int beginIndex = _pageIndex * 16;
-		int endIndex = (_pageIndex + 1) * 16;
+		int beginIndex = _pageIndex * GameConst.PAGE_MAX_COUNT;
+		int endIndex = (_pageIndex + 1) * GameConst.PAGE_MAX_COUNT;
 		for (int i = 0; i < cardList.Count; ++i)
 		{
 			cardList[i].gameObject.SetActive(false);
@@ -206,7 +206,7 @@ public class Management : MonoBehaviour
 
 	private void SetPageButtonImage(int _pageIndex)
 	{
-		int buttonNum = Mathf.CeilToInt(activeList.Count / 16f);
+		int buttonNum = Mathf.CeilToInt(activeList.Count / (float)GameConst.PAGE_MAX_COUNT);
 		for (int i = 0; i < 4; ++i)
 		{
 			if (i < buttonNum)
@@ -252,8 +252,8 @@ public class Management : MonoBehaviour
 		int maxDinoUnlock = dinoUnlockCount[1];
 		int currentEtcUnlock = etcUnlockCount[0];
 		int maxEtcUnlock = etcUnlockCount[1];
-		dinoSlider.value = (float)currentDinoUnlock / (float)maxDinoUnlock * 100f;
-		etcSlider.value = (float)currentEtcUnlock / (float)maxEtcUnlock * 100f;
+		dinoSlider.value = (float)currentDinoUnlock / maxDinoUnlock * 100f;
+		etcSlider.value = (float)currentEtcUnlock / maxEtcUnlock * 100f;
 		collecte.text = Xml.GetXmlString(Xml.UIElement.Collect);
 		dinoSliderText.text = Xml.GetXmlString(Xml.DinoUIElement.Dino) + " " + currentDinoUnlock + "/" + maxDinoUnlock;
 		etcSliderText.text = Xml.GetXmlString(Xml.UIElement.Etc) + " " + currentEtcUnlock + "/" + maxEtcUnlock;

@@ -12,7 +12,6 @@ public class Scene02GameAction : MonoBehaviour
 
     public void ActionMove(GameEnum.Player _player)
     {
-        int dino = Singleton<Players>.singleton.PlayerData(_player).dinoNumber;
         bool isRobot = false;
         sceneData.GetDinoSpine(_player).Move(isRobot, _player);
     }
@@ -22,7 +21,6 @@ public class Scene02GameAction : MonoBehaviour
         PlayerData data = Singleton<Players>.singleton.PlayerData(_player);
         DinoSpine control = sceneData.GetDinoSpine(_player);
 
-        int dinoNumber = data.dinoNumber;
         bool isRobot = DinoDataFunction.GetIsRobot(data.dinoNumber, data.skin);
 
         switch (_player)
