@@ -51,7 +51,7 @@ public sealed class AlertWindow : MonoBehaviour
     public void Execute(string _text, System.Action _yesAction, System.Action _noAction, int _fontSize = 32)
     {
         // A second Execute while a window exists is ignored, along with its text and callbacks.
-        if (only is true)
+        if (only)
         {
             only = false;
             canvas.overrideSorting = true;

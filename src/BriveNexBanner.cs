@@ -188,7 +188,7 @@ public class BriveNexBanner : MonoBehaviour
                 }
                 infos.Add(node);
 
-                if (boolType == true)
+                if (boolType)
                 {
                     odds.Add(66.6f);
                     continue;

@@ -23,7 +23,6 @@ public class DinoCard : MonoBehaviour {
     public bool playerSelect, enemySelect;
     [HideInInspector]
     public SelectFunction selectFunction;
-    [HideInInspector]
     public enum SelectFunction {
         Management, BattleSelect
     }

@@ -66,8 +66,7 @@ public class GPGSCloud : MonoBehaviour
                 switch(dataState)
                 {
                     case DataState.Save:
-                        SavedGameMetadataUpdate update;
-                        update = new SavedGameMetadataUpdate.Builder().Build();
+                        SavedGameMetadataUpdate update = new SavedGameMetadataUpdate.Builder().Build();
 
                         DataSave(_game, update);
                         break;
@@ -169,8 +168,7 @@ public class GPGSCloud : MonoBehaviour
                     {
                         case DataState.Save:
                             Texture2D savedImage = Resources.Load<Texture2D>("GPGS/Cover");
-                            SavedGameMetadataUpdate update;
-                            update = new SavedGameMetadataUpdate.Builder().WithUpdatedPngCoverImage(savedImage.EncodeToPNG()).Build();
+                            SavedGameMetadataUpdate update = new SavedGameMetadataUpdate.Builder().WithUpdatedPngCoverImage(savedImage.EncodeToPNG()).Build();
                             
                             DataSave(_game, update);
                             break;

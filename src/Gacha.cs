@@ -1,5 +1,3 @@
-using static DinoData;
-using static DinoSetting;
 using System.Collections.Generic;
 using UnityEngine;
 

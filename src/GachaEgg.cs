@@ -36,7 +36,7 @@ public class GachaEgg : MonoBehaviour {
         Singleton<SoundManager>.singleton.SEPlay(effecCharge);
 		stompDustPaticles1.Play ();
 		stompDustPaticles2.Play ();
-        eggLineParticle.Play(); ;
+        eggLineParticle.Play();
 
 		yield return new WaitForSeconds (1.4f);
 

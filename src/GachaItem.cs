@@ -9,22 +9,22 @@ public class GachaItem : MonoBehaviour
   private List<int> item;
   public PublicData publicData;
 
-  [SpaceAttribute] public Image illustOutline;
+  [Space] public Image illustOutline;
   public Image itemOutline;
 
-  [SpaceAttribute] public Sprite[] buttonSprite;
+  [Space] public Sprite[] buttonSprite;
   public Sprite[] iconSprite;
 
-  [SpaceAttribute] public GameObject expObejct;
+  [Space] public GameObject expObejct;
   public Transform LevelUpTextTrans;
 
-  [SpaceAttribute] public Image illustImage;
+  [Space] public Image illustImage;
   public Image iconImage;
   public Image buttonImage;
 
-  [SpaceAttribute] public CanvasGroup itemButtonCanvasGroup;
+  [Space] public CanvasGroup itemButtonCanvasGroup;
 
-  [SpaceAttribute] public Slider expSlider;
+  [Space] public Slider expSlider;
   public Text expText;
 
   private Coroutine anim;
@@ -47,8 +47,8 @@ public class GachaItem : MonoBehaviour
 
   private void SetIlust()
   {
-    var num = item[1];
-    var index = DinoDataFunction.GetNumberToIndex(num);
+    var dinoNum = item[1];
+    var index = DinoDataFunction.GetNumberToIndex(dinoNum);
     illustImage.sprite = publicData.headSprtie[index];
   }
 
@@ -62,8 +62,7 @@ public class GachaItem : MonoBehaviour
   private void SetOutlineColor()
   {
     var grade = item[0];
-    Color32 color;
-    color = new Color32();
+    Color32 color = new Color32();
 
     switch (grade)
     {
@@ -115,8 +114,8 @@ public class GachaItem : MonoBehaviour
 
   private void SetExp(int _beforLevel)
   {
-    var num = item[1];
-    var dino = Gacha.data[num];
+    var dinoNum = item[1];
+    var dino = Gacha.data[dinoNum];
 
     var level = dino.stat.level;
     expSlider.maxValue = level < GameConst.MAX_LEVEL ? DinoDataFunction.GetLevelToNeedExp(level) : 10;

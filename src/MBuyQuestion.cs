@@ -102,7 +102,7 @@ public class MBuyQuestion : MonoBehaviour
 	{
 		alertText1.text = Xml.GetXmlString(Xml.UIElement.CoinEnough);
 		alertText2.text = Xml.GetXmlString(Xml.UIElement.CoinGetTip);
-		alert.gameObject.SetActive(true);
+		alert.SetActive(true);
 		StopAllCoroutines();
 		StartCoroutine(IEAlert());
 	}
@@ -122,7 +122,7 @@ public class MBuyQuestion : MonoBehaviour
 			alertText2.color = new Color(alertText2.color.r, alertText2.color.g, alertText2.color.b, textAlpha);
 			if (alertText1.color.a <= 0)
 			{
-				alert.gameObject.SetActive(false);
+				alert.SetActive(false);
 				break;
 			}
 			imageAlpha -= 0.04f;

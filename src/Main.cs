@@ -5,7 +5,6 @@ using UnityEngine.UI;
 
 public class Main : MonoBehaviour
 {
-	[HideInInspector]
 	public enum RewardStat
 	{
 		Wait,

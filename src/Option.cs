@@ -91,7 +91,7 @@ public sealed class Option : MonoBehaviour
 
         }
         else
-            optionGameObejct.SetActive(false); ;
+            optionGameObejct.SetActive(false);
     }
 
     private void OnEnable()

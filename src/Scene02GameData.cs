@@ -20,7 +20,7 @@ public class Scene02GameData : MonoBehaviour
 
         for (int i = 0; i < 2; i++)
         {
-            bool isUser = (i == 1) ? true : false;
+            bool isUser = i == 1;
             PlayerData player = (isUser) ? players.PlayerData(GameEnum.Player.Player) : players.PlayerData(GameEnum.Player.Enemy);
 
             int number = player.dinoNumber;

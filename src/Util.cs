@@ -38,7 +38,7 @@ public sealed class Util
     /// </summary>
     public static bool IsDevice()
     {
-        return Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android; ;
+        return Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android;
     }
 
     public static bool IsAndroid()
