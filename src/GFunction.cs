@@ -211,13 +211,13 @@ public class GFunction : MonoBehaviour
     {
         if ( itemList.Count != 0)
         {
-            int index       = Random.Range(0, itemList.Count);
+            int index     = Random.Range(0, itemList.Count);
             int dinoNum   = itemList[ index ][1];
             int skinNum   = itemList[ index ][2];
             int motionNum = itemList[ index ][3];
 
             gachaList.Add( itemList[ index ] );
-            if ( itemList[ index ][0] == 1 )                                         copyData[ dinoNum ].unlock.story = true;
+            if ( itemList[ index ][0] == 1 )                                       copyData[ dinoNum ].unlock.story = true;
             else if ( copyData[ dinoNum ].unlock.motion[ skinNum ][ motionNum ] )  copyData[ dinoNum ].stat.ExpUp(GameConst.OVERLAP_ITEM_EXP);
             else                                                                   copyData[ dinoNum ].unlock.motion[ skinNum ][ motionNum ] = true;
             itemList.RemoveAt( index );
@@ -230,7 +230,7 @@ public class GFunction : MonoBehaviour
     {
         if ( dinoList.Count != 0)
         {
-            int index       = Random.Range(0, dinoList.Count);
+            int index     = Random.Range(0, dinoList.Count);
             int dinoNum   = dinoList[ index ][1];
 
             gachaList.Add( dinoList[ index ] );
@@ -249,7 +249,7 @@ public class GFunction : MonoBehaviour
     {
         if ( skinList.Count != 0)
         {
-            int index     = Random.Range( 0, skinList.Count );
+            int index   = Random.Range( 0, skinList.Count );
             int dinoNum = skinList[ index ][1];
             int skinNum = skinList[ index ][2];
 
